@@ -1,0 +1,9 @@
+/// <summary>
+/// Unity serializes enum fields as integers, so reordering these members changes saved settings.
+/// </summary>
+public enum GradientAngle
+{
+    Vertical,
+    Horizontal,
+    Diagonal
+}
