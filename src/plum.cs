@@ -17,7 +17,7 @@ public class plum : MonoBehaviour {
     private rayman _rayman;
     public GameObject plum_spawner;
     private float sink_timer;
-    private splash_spawner _splash_spawner;
+    private enemy_piranha_splash _splash_spawner;
 
     private float shoot_timer = 10.0f;
 
@@ -36,7 +36,7 @@ public class plum : MonoBehaviour {
         // Objects named "rayman" and a child "plum_splash_spawner" must exist when Awake runs.
         rayman_transform = GameObject.Find("rayman").transform;
         _rayman = GameObject.Find("rayman").GetComponent<rayman>();
-        _splash_spawner = gameObject.transform.FindChild("plum_splash_spawner").GetComponent<splash_spawner>();
+        _splash_spawner = gameObject.transform.FindChild("plum_splash_spawner").GetComponent<enemy_piranha_splash>();
         rb = GetComponent<Rigidbody>();
 
         // make the rigidbody fixed while the plum grows
