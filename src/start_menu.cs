@@ -257,6 +257,7 @@ public class start_menu : MonoBehaviour {
 			// shadow options change.
 			if(!lights[i].transform.name.Contains("shadow")){
 				lights.RemoveAt(i);
+				i--;
 			}
 		}
 
@@ -334,6 +335,7 @@ public class start_menu : MonoBehaviour {
 		eventsystem = GameObject.Find("EventSystem").GetComponent<EventSystem>();
 		cam = GameObject.Find("camera").transform;
 		water = GameObject.Find("env").transform.Find("start_menu" + "/" + "water").gameObject;
+		set_water(0);
 		pause_menu = GameObject.Find("pause_menu");
 		levels_menu = GameObject.Find("levels_menu");
 		credits_menu = GameObject.Find("credits_menu");
@@ -1380,6 +1382,7 @@ public class start_menu : MonoBehaviour {
 	public void displayLevelsMenu(){
 		// The levels menu is always reached from the pause menu, so that is the menu scaled down.
 		current_menu = pause_menu;
+		levels_menu.SetActive(true);
 		// disable levels ui text for the level2 and level3 (speedrun)
 		Button[] btns = levels_menu.GetComponentsInChildren<Button>();
 		foreach (Button btn in btns){
@@ -1814,8 +1817,8 @@ public class start_menu : MonoBehaviour {
 		set_filters (0);
 		
 		gm_water_values = new List<string> { "low", "good", "high", "very high" };
-		// This path finds the water by the name water_plane. set_water instead uses the object
-		// found in Awake.
+		// This path finds the water by the name water_plane. The menu's water, found in Awake,
+		// gets the saved value there through set_water(0).
 		if(GameObject.Find("water_plane")){
             if (gm_water_values_pos == 0) {
                 GameObject.Find("water_plane").GetComponent<MeshRenderer>().material = mat_water_low;

@@ -81,12 +81,12 @@ public class IntroGameOverTests : Play
 		Assert.Equal(1f, fader.color.a);
 		Wait(2.5f);
 		Assert.Equal(0f, fader.color.a);
-		Assert.Equal(1.25f, title.localScale.x, 1);
+		Assert.InRange(title.localScale.x, 1.24f, 1.26f);
 		Wait(2.4f);
 		Assert.True(fader.color.a > 0.8f);
 		Assert.False(Logged("loaded scene/menu"));
 		Wait(0.2f);
 		Assert.True(Logged("loaded scene/menu"));
-		Assert.Equal(1.5f, title.localScale.x, 1);
+		Assert.InRange(title.localScale.x, 1.49f, 1.52f);
 	}
 }

@@ -61,7 +61,10 @@ namespace UnityEngine
 				if (type.IsAssignableFrom(typeof(GameObject))) list.Add(go);
 				foreach (Component c in go.comps) if (type.IsInstanceOfType(c)) list.Add(c);
 			}
-			return list.ToArray();
+			// As in Unity, the array's element type is the type asked for, so (GameObject[])FindObjectsOfType(typeof(GameObject)) works.
+			var found = (Object[])Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), list.Count);
+			list.CopyTo(found);
+			return found;
 		}
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }

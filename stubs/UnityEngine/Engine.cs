@@ -215,7 +215,7 @@ namespace UnityEngine
 			var scene = scenes.FirstOrDefault(s => SceneName(s.Key) == name);
 			foreach (GameObject root in roots.ToArray()) if (!root.dontDestroy) DestroyNow(root);
 			destroyQueue.RemoveAll(d => Object.IsNull(d.Key));
-			Physics.Reset();
+			Physics.NewScene();
 			activeScene = name;
 			Time.timeSinceLevelLoad = 0;
 			Print("[scene] loaded " + path);
@@ -259,6 +259,7 @@ namespace UnityEngine
 				foreach (Coroutine co in mb.coroutines.ToArray()) if (!co.done && Ready(co)) Step(co);
 			}
 			CallAll("LateUpdate");
+			Renderer.SendVisibility();
 			GUI.BeginFrame();
 			CallAll("OnGUI");
 			EndOfFrame();

@@ -165,7 +165,8 @@ namespace UnityEngine
 		static HashSet<(Collider, Collider)> lastTriggers = new HashSet<(Collider, Collider)>(), lastCollisions = new HashSet<(Collider, Collider)>();
 		static readonly Dictionary<(Collider, Collider), Vector3> normals = new Dictionary<(Collider, Collider), Vector3>();
 
-		internal static void Reset() { lastTriggers.Clear(); lastCollisions.Clear(); ignored.Clear(); }
+		internal static void Reset() { NewScene(); ignored.Clear(); }
+		internal static void NewScene() { lastTriggers.Clear(); lastCollisions.Clear(); }
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{

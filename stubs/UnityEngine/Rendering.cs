@@ -43,6 +43,14 @@ namespace UnityEngine
         }
         // No cameras draw anything: a renderer counts as visible while it is enabled on an active object.
         public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
+        [NonSerialized] bool m_WasVisible;
+        // After LateUpdate, as the cameras render: OnBecameVisible / OnBecameInvisible go to the renderer's object when isVisible changed.
+        internal static void SendVisibility()
+        {
+            foreach (GameObject g in Engine.SceneObjects())
+                foreach (Renderer r in g.GetComponents<Renderer>())
+                    if (r.isVisible != r.m_WasVisible) { r.m_WasVisible = !r.m_WasVisible; Engine.Send(g, r.m_WasVisible ? "OnBecameVisible" : "OnBecameInvisible", null, false, SendMessageOptions.DontRequireReceiver); }
+        }
     }
 
     public partial class MeshRenderer : Renderer { }
