@@ -17,7 +17,7 @@ public class enemy_livingstone_grounded : MonoBehaviour {
 		}
 	}
 
-	void OnCollisionExit(Collision obj) {
+	void OnTriggerExit(Collider obj) {
 		if ((obj.transform).tag.Contains("floor")) {
 			livingstone_script.grounded = false;
 		}

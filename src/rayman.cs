@@ -59,6 +59,9 @@ public class rayman : MonoBehaviour {
 			die = true;
 		}
 
+		// read before the platform move below, which resets the controller's collision flags
+		bool grounded = charControl.isGrounded;
+
 		// follow the platform: move by as much as the stored point of it moved since last frame
 		if (activePlatform != null) {
 			charControl.Move(activePlatform.TransformPoint(activeLocalPlatformPoint) - activeGlobalPlatformPoint);
@@ -94,7 +97,7 @@ public class rayman : MonoBehaviour {
 			transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(dir), Time.deltaTime * 15f);
 		}
 
-		if (charControl.isGrounded) {
+		if (grounded) {
 			// keep pressing on the floor, so isGrounded stays true
 			if (moveVec.y < 0f) {moveVec.y = -1f;}
 			if (jump_key) {moveVec.y = jump_speed;}

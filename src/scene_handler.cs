@@ -510,7 +510,7 @@ public class scene_handler : MonoBehaviour {
 						Time.timeScale = 0;
 						_rayman.stop_rayman = true;
 						go_message.GetComponentInChildren<Text>().text = "TOO LATE!";
-						go_message.GetComponentInChildren<Text>().color = new Color(001f/255f, 143f/255f, 71f, 0f);
+						go_message.GetComponentInChildren<Text>().color = new Color(001f/255f, 143f/255f, 71f/255f, 0f);
 						go_message.GetComponentInChildren<text_gradient>().color1 = new Color(0.8f, 0.8f, 0.8f, 0f);
 						go_message.GetComponentInChildren<Animator>().updateMode = AnimatorUpdateMode.UnscaledTime;
 						go_message.GetComponentInChildren<Animator>().Play("go_message", -1, 0);
@@ -782,7 +782,7 @@ public class scene_handler : MonoBehaviour {
 			}
 		}
 
-		// The camera receives the list position plus one (1 to 8). The default position 2 gives 3.
+		// The camera receives the list position plus one (1 to 10). The default position 2 gives 3.
 		_camera.sensitivity = g_sensitivity_values_pos+1;
 
 		sensitivity_text.text = g_sensitivity_values[g_sensitivity_values_pos];
@@ -1386,12 +1386,14 @@ public class scene_handler : MonoBehaviour {
 		g_sensitivity_values = new List<string> ();
 		g_sensitivity_values.Add ("1");
 		g_sensitivity_values.Add ("2");
+		g_sensitivity_values.Add ("3");
 		g_sensitivity_values.Add ("4");
+		g_sensitivity_values.Add ("5");
+		g_sensitivity_values.Add ("6");
+		g_sensitivity_values.Add ("7"); 
 		g_sensitivity_values.Add ("8");
-		g_sensitivity_values.Add ("12");
-		g_sensitivity_values.Add ("16");
-		g_sensitivity_values.Add ("20"); 
-		g_sensitivity_values.Add ("24");
+		g_sensitivity_values.Add ("9");
+		g_sensitivity_values.Add ("10");
 		sensitivity_text.text = g_sensitivity_values [g_sensitivity_values_pos];
 
 		g_tuto_values = new List<string> ();
