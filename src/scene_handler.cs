@@ -530,6 +530,8 @@ public class scene_handler : MonoBehaviour {
 		}
 
 		click_timer += Time.unscaledDeltaTime;
+		// The cancel press that closes the last message line must not also open the pause menu.
+		bool message_was_active = misc_message_active;
 		if(misc_message_active) {
 			message_timer += Time.deltaTime;
 			display_messages();
@@ -545,7 +547,7 @@ public class scene_handler : MonoBehaviour {
 		}
 
 		// Activate pause menu
-		if (cInput.GetButtonDown ("cancel") && misc_message_active == false) {
+		if (cInput.GetButtonDown ("cancel") && message_was_active == false) {
 			// Opening the pause menu is blocked while any menu is animating, while the console is
 			// active and for 3 seconds of real time after a cage medal. The medal window starts
 			// when newCageDestroyed sets cageTimer to 0.

@@ -34,7 +34,7 @@ public static partial class Scenes
 		Obj("light_fill", lights, 0, 20, 40).AddComponent<Light>();
 
 		GameObject camOffset = Obj("cam_offset", null, 0, 8, -12);
-		camOffset.AddComponent<camera>();
+		camOffset.AddComponent<camera>().layermask = Physics.DefaultRaycastLayers;
 		GameObject cam = Obj("camera", camOffset.transform);
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();

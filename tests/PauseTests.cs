@@ -179,8 +179,9 @@ public class PauseTests : Play
 		{
 			Enter(-30);
 			Assert.Equal("The forest is quiet today.", Msg());
-			Run("press Return");
+			Run("press Escape");
 			Assert.Null(Msg());
+			Assert.False(Open("pause_menu"));
 			Enter(-50);
 		}
 		Pause();
