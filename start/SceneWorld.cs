@@ -5,9 +5,9 @@
 //   (-120,2,40) carrying the antitoon of antitoon_wait_parented_01 · switch_flower_02 (-165,0,8) and the cyclic
 //   lilypond_02 (-120,2,-20) <-> (-120,2,-40) · lilypond_falling_01 (-135,3,-20) · plum_spawner_01 (-150,5,74),
 //   its plum hanging at (-150,1,74) near the floor's edge, the pond beyond it, z 80..110 (water_splash_world, the
-//   water y -5..-3, a floating plum's top at its bottom; water_world, tag die_fall, top y -8.5) · floating_element_01 (-170,2,40) · platform_motion_01
-//   (-180,6,-40) · veg_fern_01 (-160,0,-10) · trees/tree_01/tree_01_mesh (-140,0,20), LOD meshes by distance to
-//   `camera`.
+//   water y -5..-3, a floating plum's top at its bottom; water_world, tag die_fall, top y -8.5) ·
+//   floating_element_01 (-170,2,40) · platform_motion_01 (-180,6,-40) · veg_fern_01 (-160,0,-10) ·
+//   trees/tree_01/tree_01_mesh (-140,0,20), LOD meshes by distance to `camera`.
 using UnityEngine;
 
 public static partial class Scenes
