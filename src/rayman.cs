@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The player. It walks relative to the camera through its CharacterController, jumps, punches
-/// (a "punchball" shot along its forward), rides what it stands on and gets hurt by enemies.
+/// (a "punchball" shot along its forward), flies after a jump, rides what it stands on and gets hurt by enemies.
 /// </summary>
 public class rayman : MonoBehaviour {
 	public bool stop_rayman;
@@ -27,6 +27,10 @@ public class rayman : MonoBehaviour {
 	public float jump_speed = 20f;
 	public float gravity = 50f;
 	/// <summary>
+	/// How fast the player comes down while flying (use_gravity off).
+	/// </summary>
+	public float fly_speed = 3f;
+	/// <summary>
 	/// No new hit counts within this time after the last one.
 	/// </summary>
 	public float hurt_duration = 2f;
@@ -37,6 +41,8 @@ public class rayman : MonoBehaviour {
 	private Transform cam_view;
 	private Transform raym_center;
 	private GameObject punchball_prefab;
+	// set by a jump from the ground until the player lands: only then does jump pressed in the air fly
+	private bool jumped;
 
 	// The point of the platform under the player, in the platform's space and in world space,
 	// stored after each move so the next frame can follow the platform's own motion.
@@ -101,20 +107,27 @@ public class rayman : MonoBehaviour {
 			// keep pressing on the floor, so isGrounded stays true
 			if (moveVec.y < 0f) {moveVec.y = -1f;}
 			if (jump_key) {moveVec.y = jump_speed;}
+			jumped = jump_key;
+			use_gravity = true;
+		} else if (jump_key && jumped) {
+			// jump pressed again in the air after a jump: fly, coming down slowly until landing
+			use_gravity = false;
 		}
 
 		if (use_gravity) {
 			moveVec.y -= gravity * Time.deltaTime;
+		} else {
+			moveVec.y = -fly_speed;
 		}
 
 		CollisionFlags flags = charControl.Move(moveVec * Time.deltaTime);
 		if ((flags & CollisionFlags.Above) != 0 && moveVec.y > 0f) {moveVec.y = 0f;}
 
-		// what the player stands on: ridden, a plum, or a jumper that launches it
+		// what the player stands on: ridden, a plum, or a jumper that launches it; the ray passes triggers
 		activePlatform = null;
 		on_plum = false;
 		RaycastHit hit;
-		if (charControl.isGrounded && Physics.Raycast(charControl.bounds.center, -Vector3.up, out hit, charControl.bounds.extents.y + 0.5f) && !hit.collider.isTrigger) {
+		if (charControl.isGrounded && Physics.Raycast(charControl.bounds.center, -Vector3.up, out hit, charControl.bounds.extents.y + 0.5f, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore)) {
 			activePlatform = hit.transform;
 			activeGlobalPlatformPoint = transform.position;
 			activeLocalPlatformPoint = activePlatform.InverseTransformPoint(transform.position);
@@ -143,6 +156,8 @@ public class rayman : MonoBehaviour {
 			if (dir == Vector3.zero) {new_state = "idle";}
 			else if (walk_key) {new_state = "walk";}
 			else {new_state = "run";}
+		} else if (!use_gravity) {
+			new_state = "fly";
 		} else if (moveVec.y > 0f) {
 			new_state = "jump";
 		} else {

@@ -245,6 +245,9 @@ public class scene_handler : MonoBehaviour {
 		setGamePref ();
 		load_progress_xml ();
 
+		// reset time scale because the console or the pause menu of the scene that loaded this one sets it to 0
+		Time.timeScale = 1;
+
 		// Inputs pref
 		cInput.Init(false);
 		cInput.SetKey("left", "LeftArrow", "Joy1 Axis 1-");
@@ -1791,9 +1794,10 @@ public class scene_handler : MonoBehaviour {
 	}
 
 	IEnumerator stop_rayman_intro() {
-		// Scaled wait, so a pause delays the release. The player stays stopped if a message is
-		// running.
+		// Scaled wait, so a pause delays the release. The camera's start pin is lifted; the player
+		// stays stopped if a message is running.
 		yield return new WaitForSeconds(2f);
+		cam.SendMessage("cam_constrain_loc", "free");
 		if(misc_message_active == false) {
 			_rayman.stop_rayman = false;
 		}

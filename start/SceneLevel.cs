@@ -1,14 +1,16 @@
 // The level scenes ("map_01", "map_01_bonus", "map_test") and the prefabs they load, as the scene files and the
 // Resources folder would hold them.
 //
-// Layout (y up; the player walks along +z on x = 0; floors' tops are at y = 0; `console teleport N`):
+// Layout (y up; the player walks along +z on x = 0; floors' tops are at y = 0, the pond ledge's at -2; `console teleport N`):
 //   z 0 start (init_pos_rayman) · blue lums z 8..20 · red lum (6,1,12) · cage (-8,0,24) · checkpoint 01 z 30 ·
-//   blue lums z 36, 40 · pit z 46..52 (water, die_fall below; a jump clears it) · checkpoint 02 z 66 · blue lums z 74, 78 ·
+//   blue lums z 36, 40 · camHider wall x 3..15 at z 36 · pit z 46..52 (water, die_fall below; a jump clears it) ·
+//   checkpoint 02 z 66 · blue lums z 74, 78 ·
 //   end: map_01 the end cage at z 100, which brings its end sign (z 106) when broken; map_01_bonus / map_test an
 //   end sign at z 106, kept by scene_handler (enable_kill_end_sign off).
 //   teleport.001 (0,0,8) first blue lum · .002 (6,0,12) red lum · .003 (0,0,30) checkpoint 01 · .004 (0,-11,49) bottom
 //   of the pit (die_fall) · .005 (0,0,106) the end sign · .006 (150,0,90) hunter · .007 (150,0,20) antitoons, livingstone ·
-//   .008 (150,0,-36) piranhas · .009 (-150,0,0) world area (switches, lilyponds, plums: SceneWorld).
+//   .008 (150,0,-36) piranhas · .009 (-150,0,0) world area (switches, lilyponds, plums: SceneWorld) · .0010 (162.5,-2,-55)
+//   the pond ledge, facing the vertical piranha.
 //   Message triggers at (-30..-50, 0, -20).
 //   Enemies sit 150 units aside so nothing of theirs reaches the main path.
 using System.Collections.Generic;
@@ -21,6 +23,8 @@ public static partial class Scenes
 {
 	/// <summary>The HUD's life point sprites, shared by the scene_handler inspector and the life_point_image prefab.</summary>
 	static Sprite red_point, yellow_point;
+	/// <summary>The layer of the walls that hide the player (tag camHider), the only one the level camera raycasts.</summary>
+	const int CamHiderLayer = 8;
 
 	static void Level(string name)
 	{
@@ -34,7 +38,7 @@ public static partial class Scenes
 		Obj("light_fill", lights, 0, 20, 40).AddComponent<Light>();
 
 		GameObject camOffset = Obj("cam_offset", null, 0, 8, -12);
-		camOffset.AddComponent<camera>().layermask = Physics.DefaultRaycastLayers;
+		camOffset.AddComponent<camera>().layermask = 1 << CamHiderLayer;	// the camera's ray sees only the walls that hide the player
 		GameObject cam = Obj("camera", camOffset.transform);
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
@@ -60,6 +64,15 @@ public static partial class Scenes
 		Floor("floor_enemies", 100, -40, 200, 120);
 		Floor("floor_world", -200, -60, -100, 80);
 		Floor("floor_messages", -60, -50, -20, -10);
+		// a ledge in the piranhas' pond, 2 under the floor, its west end beside the vertical piranha (teleport.0010)
+		Floor("floor_pond_ledge", 160.5f, -56, 165.5f, -40, -2);
+		// a wall that hides the player: beside the path, right of it; walking right past its far side puts it between the
+		// trailing camera and the player
+		GameObject hider = Obj("cam_hider_wall_01", null, 9, 3, 36);
+		hider.tag = "camHider";
+		hider.layer = CamHiderLayer;
+		Box(hider, Vector3.zero, new Vector3(12, 6, 1), false);
+		hider.AddComponent<MeshRenderer>().sharedMaterial = Mat("wall");
 		GameObject water = Obj("water_splash_die", null, 0, -5.5f, 0);
 		water.tag = "water_splash";
 		water.layer = 4;
@@ -136,11 +149,13 @@ public static partial class Scenes
 		console.AddComponent<SolriVia.UConsole>();
 		console.AddComponent<SolriVia.RaymanCommands>();
 		// The teleport points sit on the jobs: the first blue lum, the red lum, checkpoint 01, the bottom of the pit,
-		// the end sign, then the enemy areas and the world area.
+		// the end sign, then the enemy areas, the world area and the pond ledge.
 		Vector3[] teleports = { new Vector3(0, 0, 8), new Vector3(6, 0, 12), new Vector3(0, 0, 30), new Vector3(0, -11, 49),
-			new Vector3(0, 0, 106), new Vector3(150, 0, 90), new Vector3(150, 0, 20), new Vector3(150, 0, -36), new Vector3(-150, 0, 0) };
+			new Vector3(0, 0, 106), new Vector3(150, 0, 90), new Vector3(150, 0, 20), new Vector3(150, 0, -36), new Vector3(-150, 0, 0),
+			new Vector3(162.5f, -2, -55) };
 		for (int i = 0; i < teleports.Length; i++)
 			Obj("teleport.00" + (i + 1), null, teleports[i].x, teleports[i].y, teleports[i].z);
+		GameObject.Find("teleport.0010").transform.rotation = Quaternion.Euler(0, -90, 0);	// facing the vertical piranha
 		Obj("snow", null, 0, 40, 50).AddComponent<ParticleSystem>();
 
 		// ---- UI ----
@@ -273,10 +288,10 @@ public static partial class Scenes
 		return b;
 	}
 
-	/// <summary>A solid floor (tag "floor") whose top is at y = 0, from (x0, z0) to (x1, z1).</summary>
-	static void Floor(string name, float x0, float z0, float x1, float z1)
+	/// <summary>A solid floor (tag "floor") whose top is at y = top, from (x0, z0) to (x1, z1).</summary>
+	static void Floor(string name, float x0, float z0, float x1, float z1, float top = 0)
 	{
-		GameObject f = Obj(name, null, (x0 + x1) / 2, -0.5f, (z0 + z1) / 2);
+		GameObject f = Obj(name, null, (x0 + x1) / 2, top - 0.5f, (z0 + z1) / 2);
 		f.tag = "floor";
 		Box(f, Vector3.zero, new Vector3(x1 - x0, 1, z1 - z0), false);
 	}

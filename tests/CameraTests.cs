@@ -2,15 +2,15 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The camera (camera.cs on cam_offset) in map_01. The level pins it to cam_pos.001 at init; `console teleport`
-/// releases it.</summary>
+/// <summary>The camera (camera.cs on cam_offset) in map_01. The level pins it to cam_pos.001 at init until the 2 s start
+/// hold ends.</summary>
 public class CameraTests : Play
 {
 	camera cam;
 	rayman ray;
 	Transform center;
 
-	void Level(string gameOptions = null)
+	void Level(string gameOptions = null, float wait = 2.5f)
 	{
 		Start();
 		if (gameOptions != null) File.WriteAllText(Save("save_pref.xml"), "<xml><game_options>" + gameOptions + "</game_options></xml>");
@@ -18,7 +18,7 @@ public class CameraTests : Play
 		cam = Find("cam_offset").GetComponent<camera>();
 		ray = Find("rayman").GetComponent<rayman>();
 		center = Find("raym_center").transform;
-		Wait(2.5f);
+		Wait(wait);
 	}
 	Vector3 Cam { get { return cam.transform.position; } }
 	static float Yaw(Vector3 v) { return Mathf.Atan2(v.x, v.z) * Mathf.Rad2Deg; }
@@ -87,12 +87,14 @@ public class CameraTests : Play
 	}
 
 	[Fact]
-	public void ConstrainLocPinsTheCameraToTheNamedObjectUntilFree()
+	public void TheStartPinHoldsUntilTheStartHoldEndsAndConstrainLocPinsTheCameraUntilFree()
 	{
-		Level();
+		Level(null, 1.5f);
 		Vector3 pin = Find("cam_pos.001").transform.position;
-		Walk("UpArrow", 1f);
 		Assert.Equal(pin, Cam);
+		Wait(1f);
+		Walk("UpArrow", 2f);
+		Assert.True(Cam.z > pin.z + 5 && (Cam - center.position).magnitude < 30, "the camera at " + Cam);
 		cam.SendMessage("cam_constrain_loc", "teleport.006");
 		Wait(0.5f);
 		Assert.Equal(Find("teleport.006").transform.position, Cam);
@@ -118,20 +120,27 @@ public class CameraTests : Play
 	}
 
 	[Fact]
-	public void OnlyAWallTaggedCamHiderPullsTheCameraInFrontOfIt()
+	public void WalkingPastTheCamHiderWallSoItHidesThePlayerPullsTheCameraInFrontOfIt()
 	{
 		Level();
-		Run("console teleport 1");
-		Wait(3f);
-		cam.layermask = ~0;	// the level leaves the camera's layermask at Nothing
-		GameObject wall = new GameObject("test_wall");	// test-only: 10 units behind the player, between it and the camera
-		wall.transform.position = center.position + new Vector3(0, 0, -10);
-		wall.AddComponent<BoxCollider>().size = new Vector3(40, 40, 1);
-		wall.tag = "floor";
-		Wait(0.5f);
-		Assert.True(cam.currentDistance > 18, "pulled by a floor: " + cam.currentDistance);
-		wall.tag = "camHider";
-		Wait(0.5f);
-		Assert.True(Cam.z > wall.transform.position.z + 0.4f && cam.currentDistance < 11, "behind the wall at " + Cam);
+		float wall = Find("cam_hider_wall_01").transform.position.z;
+		Walk("UpArrow", 2.8f);	// along the path, past the wall beside it
+		Assert.True(Cam.z < wall - 0.5f && cam.currentDistance > 20, "the camera at " + Cam);
+		Walk("RightArrow", 0.8f);	// behind the wall, seen from the camera
+		Assert.True(Cam.z > wall && cam.currentDistance < 11, "the camera at " + Cam);
+	}
+
+	[Fact]
+	public void OrbitingNearTheMessageTriggersKeepsTheCameraAtItsDistance()
+	{
+		Level("<cam_mode>2</cam_mode>");
+		ray.transform.position = new Vector3(-30, 0, -12);	// beside message_trigger_short
+		Wait(2f);
+		for (int i = 0; i < 8; i++)
+		{
+			Walk("A", 0.15f);
+			Wait(0.3f);
+			Assert.InRange(cam.currentDistance, 19f, 21f);
+		}
 	}
 }

@@ -22,6 +22,17 @@ public class ConsoleTests : Play
 	static string Hud(string name) { return Find(name).GetComponent<Text>().text; }
 	static string LastEvent { get { return UConsole.events.Last(); } }
 	static void Frame() { Engine.Frame(Program.FrameTime); }
+	/// <summary>Whether the scene's player runs forward and its timer counts, over half a second.</summary>
+	bool Runs()
+	{
+		Transform player = Find("rayman").transform;
+		Vector3 at = player.position;
+		string time = Hud("time_number");
+		Run("down UpArrow");
+		Wait(0.5f);
+		Run("up UpArrow");
+		return (player.position - at).magnitude > 3 && Hud("time_number") != time;
+	}
 
 	[Fact]
 	public void OpeningPausesTheLevelACommandReadsItsArgumentAndClosingResumes()
@@ -109,7 +120,7 @@ public class ConsoleTests : Play
 	}
 
 	[Fact]
-	public void ScoreCommandsFillTheCageCounter()
+	public void ScoreCommandsFillTheCageCounterAndTheGameRunsAfterTheMedal()
 	{
 		Level();
 		Run("console lums_cage");
@@ -117,13 +128,14 @@ public class ConsoleTests : Play
 		Assert.Equal("1", Hud("cage_number"));
 		Assert.NotNull(Find("pinkHead_01").GetComponentInChildren<cageMedal_head>());
 		Wait(4f);
+		Assert.True(Runs(), "frozen after the medal");
 		Run("console score_max");
 		Assert.Equal(100, handler.ting_score);
 		Assert.Equal("6", Hud("cage_number"));
 	}
 
 	[Fact]
-	public void SceneCommandsToggleSnowAndTheFpsOverlayAndLoadLevels()
+	public void SceneCommandsToggleSnowAndTheFpsOverlay()
 	{
 		Level();
 		ParticleSystem snow = Find("snow").GetComponent<ParticleSystem>();
@@ -141,10 +153,18 @@ public class ConsoleTests : Play
 		Assert.Equal("16.7 ms (60 fps)", GUI.labels[0]);
 		Run("console fps");
 		Assert.Empty(GUI.labels);
+	}
 
-		Run("console map_test");
-		Assert.Equal("map_test", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
-		Run("console map_01");
-		Assert.Equal("map_01", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+	[Fact]
+	public void ALevelLoadedFromTheConsoleRuns()
+	{
+		Level();
+		foreach (string map in new[] { "map_test", "map_01" })
+		{
+			Run("console " + map);
+			Assert.Equal(map, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Wait(2.5f);	// the start hold
+			Assert.True(Runs(), map + " frozen");
+		}
 	}
 }

@@ -69,16 +69,14 @@ public class RaymanTests : Play
 	}
 
 	[Fact]
-	public void JumpsFromTheGroundOnlyAndAJumperLaunchesIt()
+	public void JumpsAndAJumperLaunchesIt()
 	{
 		Level();
 		float floor = Pos.y;
 		Run("press Q");
-		float peak = Peak(0.4f);
-		Run("press Q");	// in the air: no second jump
-		float peak2 = Peak(1f);
+		float peak = Peak(1.4f);
 		Assert.InRange(peak - floor, 2f, 6f);
-		Assert.True(peak2 <= peak + 0.01f && Mathf.Abs(Pos.y - floor) < 0.01f, "peak " + peak + " then " + peak2 + " at " + Pos.y);
+		Assert.True(Mathf.Abs(Pos.y - floor) < 0.01f, "at " + Pos.y);
 
 		GameObject pad = new GameObject("jumper");	// test-only: no jumper in the level yet
 		pad.transform.position = Pos + new Vector3(0, -0.25f, 0);
@@ -88,6 +86,33 @@ public class RaymanTests : Play
 		Assert.InRange(Peak(1.5f) - floor, 3f * (peak - floor), 5f * (peak - floor));
 	}
 
+	[Fact]
+	public void JumpPressedAgainInTheAirFliesDownSlowlyOverThePitThatAPlainJumpFallsIn()
+	{
+		Level();
+		Run("console teleport 3", "down UpArrow");	// checkpoint 01: the run-up starts 16 before the pit
+		Wait(0.4f);
+		Run("press Q");
+		Wait(1.2f);
+		Run("up UpArrow");
+		Assert.True(Pos.y < -5, "a plain jump landed at " + Pos);
+		Wait(3f);	// the respawn at checkpoint 01
+
+		Run("console teleport 3", "down UpArrow");
+		Wait(0.4f);
+		Run("press Q");
+		Wait(0.3f);
+		float y = Pos.y;
+		Run("press Q");
+		Assert.Equal("fly", ray.state);
+		Assert.True(Pos.y <= y && !ray.use_gravity, "rose to " + Pos.y);
+		Wait(0.5f);
+		Assert.InRange(y - Pos.y, 1f, 2f);	// steadily, at fly_speed
+		Wait(1f);
+		Run("up UpArrow");
+		Assert.True(Pos.z > 53 && Mathf.Abs(Pos.y) < 0.01f && ray.use_gravity, "landed at " + Pos);
+	}
+
 	float Peak(float seconds)
 	{
 		float top = Pos.y;
@@ -95,22 +120,39 @@ public class RaymanTests : Play
 		return top;
 	}
 
-	[Fact]
-	public void PunchKillsAPiranha()
+	/// <summary>On the pond ledge (teleport.0010), facing the vertical piranha, until it rises.</summary>
+	enemy_piranha PondPiranhaRising()
 	{
 		Level();
-		Run("console teleport 8");
-		enemy_piranha fish = Object.FindObjectsOfType<enemy_piranha>().First(p => p.mode == 0);
-		for (int i = 0; i < 600 && fish.state != "wait"; i++) Wait(Program.FrameTime);
-		// test-only placement: a step 6 units before the resting fish, at its height (its pond is below the floor)
-		Vector3 spot = fish.transform.position + new Vector3(0, -0.5f, -6);
-		GameObject step = new GameObject("test_step");
-		step.transform.position = spot + Vector3.down * 0.5f;
-		step.AddComponent<BoxCollider>().size = new Vector3(2, 1, 2);
-		ray.transform.position = spot;
+		Run("console teleport 10");
+		enemy_piranha fish = Object.FindObjectsOfType<enemy_piranha>().First(p => p.mode == 1);
+		while (fish.state != "wait") Engine.Frame(Program.FrameTime);
+		while (fish.state == "wait") Engine.Frame(Program.FrameTime);
+		return fish;
+	}
+
+	[Fact]
+	public void APunchTimedToItsJumpKillsThePondPiranha()
+	{
+		enemy_piranha fish = PondPiranhaRising();
+		Wait(0.1f);
 		Run("press Space");
 		Wait(0.3f);
 		Assert.True(fish == null, "the piranha lives");
+	}
+
+	[Fact]
+	public void ThePondPiranhaBitesAPlayerAtTheLedgeEnd()
+	{
+		PondPiranhaRising();
+		int gauge = handler.life_gauge;
+		Wait(2.5f);	// at the teleport point it jumps out of reach
+		Assert.Equal(gauge, handler.life_gauge);
+		Run("down LeftShift", "down UpArrow");	// a step toward it
+		Wait(0.3f);
+		Run("up UpArrow", "up LeftShift");
+		Wait(2.5f);
+		Assert.Equal(gauge - 1, handler.life_gauge);
 	}
 
 	[Fact]

@@ -137,6 +137,40 @@ public class WorldTests : Play
 	}
 
 	[Fact]
+	public void APlumPunchedFromTheBankCarriesItsRiderOntoThePondAndKeepsHimThere()
+	{
+		Start();
+		Load("map_01");
+		Wait(2.5f);
+		rayman ray = Find("rayman").GetComponent<rayman>();
+		Run("console teleport 9");
+		Wait(4f);
+		Run("down UpArrow");	// to the plum tree, the camera behind
+		Wait(4.3f);
+		Run("up UpArrow");
+		Stand(-150, 0, 64.9f);	// in line with the plum, as a player steers
+		Run("press Space");	// the plum drops and bounces
+		Wait(0.3f);
+		Run("down UpArrow");
+		Wait(0.15f);
+		Run("press Q");	// onto it
+		Wait(0.4f);
+		Run("up UpArrow");
+		Wait(1f);
+		plum p = ray.plum_transform.GetComponent<plum>();
+		Assert.True(ray.on_plum);
+		Run("down LeftShift", "down DownArrow");	// turn toward the bank
+		Wait(0.15f);
+		Run("up DownArrow", "up LeftShift");
+		Wait(0.5f);
+		Run("press Space");	// a punch from on top sends it the other way, into the pond
+		Wait(4f);
+		Assert.True(p.on_water);
+		Assert.True(ray.on_plum && !ray.die, "left at " + ray.transform.position + ", the plum at " + p.transform.position);
+		Assert.Equal(p.transform.position.y + 2f, ray.transform.position.y, 1);
+	}
+
+	[Fact]
 	public void ExplodeGrowsFadesAndGoesAndSplashSticksToTheWaterAndFades()
 	{
 		Level();

@@ -147,6 +147,8 @@ namespace SolriVia
 
 		public void lums_cage()
 		{
+			// newCageDestroyed saves the scale that the medal's end restores: the one from before the console opened
+			Time.timeScale = timescale;
 			GameObject.Find("scene_handler").SendMessage("newCageDestroyed");	
 			UConsole.NewEvent( "new lums cage" );		
 		}

@@ -312,10 +312,11 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { return Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
-		/// <summary>The nearest collider on the ray (triggers too, as queriesHitTriggers says), skipping layers out of
-		/// the mask and colliders that hold the origin.</summary>
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+		/// <summary>The nearest collider on the ray (triggers too, as queryTriggerInteraction or else queriesHitTriggers
+		/// says), skipping layers out of the mask and colliders that hold the origin.</summary>
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
 		{
+			bool hitTriggers = queryTriggerInteraction == QueryTriggerInteraction.UseGlobal ? queriesHitTriggers : queryTriggerInteraction == QueryTriggerInteraction.Collide;
 			hitInfo = new RaycastHit();
 			Vector3 dir = direction.normalized;
 			if (dir == Vector3.zero) return false;
@@ -323,7 +324,7 @@ namespace UnityEngine
 			bool found = false;
 			foreach (Collider c in Live())
 			{
-				if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+				if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !hitTriggers)) continue;
 				Bounds b = c.bounds;
 				if (b.Contains(origin)) continue;
 				float tmin = 0, tmax = best;
