@@ -133,14 +133,16 @@ public class CameraTests : Play
 	[Fact]
 	public void OrbitingNearTheMessageTriggersKeepsTheCameraAtItsDistance()
 	{
-		Level("<cam_mode>2</cam_mode>");
-		ray.transform.position = new Vector3(-30, 0, -12);	// beside message_trigger_short
-		Wait(2f);
-		for (int i = 0; i < 8; i++)
+		Level();
+		ray.transform.position = new Vector3(-30, 0, -15);	// beside message_trigger_short
+		Wait(3f);
+		for (int i = 0; i < 10; i++)
 		{
+			Vector3 at = Cam;
 			Walk("A", 0.15f);
 			Wait(0.3f);
-			Assert.InRange(cam.currentDistance, 19f, 21f);
+			Assert.True((Cam - at).magnitude > 5, "no orbit");
+			Assert.InRange(cam.currentDistance, 19.5f, 21f);
 		}
 	}
 }
