@@ -113,6 +113,24 @@ public class RaymanTests : Play
 		Assert.True(Pos.z > 53 && Mathf.Abs(Pos.y) < 0.01f && ray.use_gravity, "landed at " + Pos);
 	}
 
+	[Fact]
+	public void TurningBesideTheCamHiderWallStopsAtItsEnd()
+	{
+		Level();
+		float wall = Find("cam_hider_wall_01").transform.position.z;
+		Run("console teleport 3");
+		Wait(3f);
+		Run("down UpArrow");
+		Wait(0.42f);	// level with cam_hider_wall_01, just short of its end at x 3
+		Run("up UpArrow", "down RightArrow");
+		for (int i = 0; i < 90; i++)
+		{
+			Engine.Frame(Program.FrameTime);
+			if (Mathf.Abs(Pos.z - wall) < 1) Assert.True(Pos.x <= 2.51f, "walked into the wall at " + Pos);
+		}
+		Run("up RightArrow");
+	}
+
 	float Peak(float seconds)
 	{
 		float top = Pos.y;

@@ -41,7 +41,7 @@ namespace UnityEngine
 		internal virtual Vector3 localCenter { get { return Vector3.zero; } }
 		internal virtual Vector3 halfSize { get { return Vector3.one * 0.5f; } }
 		/// <summary>The world box: the local box turned and scaled with the transform, then bounded on the axes.</summary>
-		public Bounds bounds
+		public virtual Bounds bounds
 		{
 			get
 			{
@@ -88,6 +88,8 @@ namespace UnityEngine
 		public bool isGrounded { get { return (flags & CollisionFlags.Below) != 0; } }
 		public CollisionFlags collisionFlags { get { return flags; } }
 		public Vector3 velocity { get { return m_Velocity; } }
+		/// <summary>The capsule stays upright whatever the transform's rotation, so its box does not turn.</summary>
+		public override Bounds bounds { get { return new Bounds { center = transform.TransformPoint(center), extents = Vector3.Scale(halfSize, transform.lossyScale) }; } }
 
 		/// <summary>Moves by motion, axis by axis, stopping at solid colliders; triggers are passed through.</summary>
 		public CollisionFlags Move(Vector3 motion)
