@@ -38,9 +38,10 @@ public class disclaimer: MonoBehaviour
 		filepath_pref = Application.dataPath + "\\save_pref.xml";
 		if(!File.Exists(filepath_pref)){
 			gm_resol_values = Screen.resolutions;
-			// Because of &&, the loop stops at the first mode whose width is 1024 or whose height
-			// is 768.
-			while(gm_resol_values[gm_resol_values_pos].width!=1024 && gm_resol_values[gm_resol_values_pos].height!=768 )
+			// The loop stops at the 1024 x 768 mode. Without one it gives up after a full cycle,
+			// back on the mode it began with.
+			int tries = gm_resol_values.Length;
+			while((gm_resol_values[gm_resol_values_pos].width!=1024 || gm_resol_values[gm_resol_values_pos].height!=768) && tries-- > 0)
 			{
 				if(gm_resol_values_pos<gm_resol_values.Length-1)
 				{
@@ -63,9 +64,10 @@ public class disclaimer: MonoBehaviour
 			load_pref_xml();
 			
 			
-			// The saved resolution index is used directly on the current mode list. It must be
-			// within Screen.resolutions, or indexing throws.
+			// The saved resolution index is used on the current mode list. An index saved on a
+			// display with more modes falls back to this one's last.
 			gm_resol_values = Screen.resolutions;
+			gm_resol_values_pos = Mathf.Min(gm_resol_values_pos, gm_resol_values.Length - 1);
 			gm_fullscreen_values= new List<string>{"Disable", "Enable"};
 			if(gm_fullscreen_values_pos == 0)
 				Screen.SetResolution (gm_resol_values[gm_resol_values_pos].width, gm_resol_values[gm_resol_values_pos].height, false);

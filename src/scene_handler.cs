@@ -2235,6 +2235,7 @@ public class scene_handler : MonoBehaviour {
 
 		// Get resolution list and set one wich fits with the desktop resolution
 		gm_resol_values = Screen.resolutions;
+		gm_resol_values_pos = Mathf.Min(gm_resol_values_pos, gm_resol_values.Length - 1);
 		// The resolution is an index into this machine's Screen.resolutions. Position 0 is
 		// windowed and 1 is fullscreen.
 		if(gm_fullscreen_values_pos == 0) {
@@ -2354,9 +2355,11 @@ public class scene_handler : MonoBehaviour {
 	
 	// Store graphic settings in pref pos
 	public void storeCurrentGraphicValues() {
-		// Cycles the position until the entry is 1024 wide or 768 high.
+		// Cycles the position until the entry is 1024 x 768, or back to where it began after a full
+		// cycle without one.
 		gm_resol_values = Screen.resolutions;
-		while (gm_resol_values[gm_resol_values_pos].width != 1024 && gm_resol_values[gm_resol_values_pos].height != 768) {
+		int tries = gm_resol_values.Length;
+		while ((gm_resol_values[gm_resol_values_pos].width != 1024 || gm_resol_values[gm_resol_values_pos].height != 768) && tries-- > 0) {
 			if(gm_resol_values_pos < gm_resol_values.Length - 1) {
 				gm_resol_values_pos++;
 			} else {
@@ -2443,6 +2446,10 @@ public class scene_handler : MonoBehaviour {
 		gm_water_values.Add("very high");
 
 		gm_water_values_pos = 1;
+
+		gm_filters_values = new List<string>();
+		gm_filters_values.Add ("Disabled");
+		gm_filters_values.Add ("Enabled");
 	}
 	
 	// Save preferences xml file

@@ -1771,6 +1771,7 @@ public class start_menu : MonoBehaviour {
 	private void setGraphicPref(){
 		// reset the resol at startup of prefs are asking for full screen
 		gm_resol_values = Screen.resolutions;
+		gm_resol_values_pos = Mathf.Min(gm_resol_values_pos, gm_resol_values.Length - 1);
 		gm_fullscreen_values = new List<string> { "Disable", "Enable" };
 		if(gm_fullscreen_values_pos == 0){
 			Screen.SetResolution(gm_resol_values[gm_resol_values_pos].width, gm_resol_values[gm_resol_values_pos].height, false);
@@ -1850,9 +1851,10 @@ public class start_menu : MonoBehaviour {
 		// start the index at 1024 768
 		// resol a l'index 0 est disponible 800 480 etc...
 		// display screen is but not in the list so we init it at 1024 768
-		while( (gm_resol_values[gm_resol_values_pos].width != 1024) && (gm_resol_values[gm_resol_values_pos].height != 768) ){
-			// The loop stops at the first entry whose width is 1024 or whose height is 768. It
-			// ends only if Screen.resolutions contains such an entry.
+		int tries = gm_resol_values.Length;
+		while( (gm_resol_values[gm_resol_values_pos].width != 1024 || gm_resol_values[gm_resol_values_pos].height != 768) && tries-- > 0 ){
+			// The loop stops at the 1024 x 768 entry. Without one it gives up after a full cycle,
+			// back on the entry it began with.
 			if(gm_resol_values_pos < gm_resol_values.Length-1){
 				gm_resol_values_pos += 1;
 			}else{

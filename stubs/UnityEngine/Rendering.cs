@@ -203,8 +203,8 @@ namespace UnityEngine
     public partial class Screen
     {
         static Resolution R(int w, int h) { return new Resolution { width = w, height = h, refreshRate = 60 }; }
-        // The display's modes, smallest first like Unity; the last one is the desktop mode.
-        static readonly Resolution[] modes = { R(800, 600), R(1024, 768), R(1280, 720), R(1280, 1024), R(1366, 768), R(1600, 900), R(1920, 1080) };
+        // The display's modes, smallest first like Unity; the last one is the desktop mode. A test may put another display's list here.
+        public static Resolution[] modes = { R(800, 600), R(1024, 768), R(1280, 720), R(1280, 1024), R(1366, 768), R(1600, 900), R(1920, 1080) };
         public static Resolution[] resolutions { get { return (Resolution[])modes.Clone(); } }
         public static int width = 1024, height = 768;
         public static bool fullScreen;
