@@ -3,9 +3,9 @@ using UnityEngine;
 public static class AudioExtension
 {
 	/// <summary>
-	/// Spawns a temporary object at pos that plays clip once and is destroyed after clip.length
-	/// seconds. blend_3d runs from 0 (2D) to 1 (full 3D), and volume falls linearly to zero at
-	/// max_dist.
+	/// Spawns a temporary object at pos that plays clip once and is destroyed after clip.length /
+	/// pitch seconds, when it has played. blend_3d runs from 0 (2D) to 1 (full 3D), and volume falls
+	/// linearly to zero at max_dist.
 	/// </summary>
 	public static AudioSource PlayClipAt(AudioClip clip, Vector3 pos, float vol, float blend_3d, float max_dist, float pitch)
 	{
@@ -20,7 +20,7 @@ public static class AudioExtension
 		aSource.clip = clip; // define the clip
 		aSource.pitch = pitch; // set pitch
 		aSource.Play(); // start the sound
-		Object.Destroy(tempGO, clip.length); // destroy object after clip duration
+		Object.Destroy(tempGO, clip.length / pitch); // destroy object after clip duration at this pitch
 		return aSource; // return the AudioSource reference
 	}
 }

@@ -348,9 +348,9 @@ public class camera : MonoBehaviour
 		if(Physics.Raycast(raym_center.position, direction, out hit, 100f, layermask))
 		{			
 			// Only objects whose tag contains "camHider" limit the distance. Any other hit counts
-			// as open space.
+			// as open space, with no point to snap to.
 			if(hit.transform.tag.Contains("camHider")){hitDistance = hit.distance;} //Hit distance is equal to the distance between Rayman and the objects that hide Rayman
-			else{hitDistance = distance_max;}
+			else{hitDistance = distance_max; hit = new RaycastHit();}
 		}else{hitDistance = distance_max;}
 		
 		
@@ -360,7 +360,7 @@ public class camera : MonoBehaviour
 			{
 				if(hitDistance < currentDistance) //Anti-clipping
 				{
-					// When nothing was hit, hitDistance is distance_max and the point stays at
+					// When no camHider was hit, hitDistance is distance_max and the point stays at
 					// zero, so no snap happens even if the camera is farther away.
 					if(hit.point.magnitude > 0f) //If there is a point to raycast to
 					{

@@ -73,8 +73,8 @@ public class electoon : MonoBehaviour
 			
 			if(Physics.Raycast(transform.position, -Vector3.up, out hit, 2f))
 			{
-				if(hit.transform.tag.Contains("floor")) {grounded = true;}
-			}
+				if(hit.transform.tag.Contains("floor")) {grounded = true;}else{grounded = false;}
+			}else{grounded = false;}
 			
 			if(grounded) //When the electoon is near the floor, set to walking
 			{

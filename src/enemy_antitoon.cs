@@ -202,11 +202,11 @@ public class enemy_antitoon : MonoBehaviour
 					// waypoints must hold at least one entry.
 					GameObject nearTarget = waypoints[0];
 					
-					float near = 0f;
+					float near = Mathf.Infinity;
 					
 					foreach (GameObject i in waypoints) //Searches for the designated waypoint
 					{
-						if(Vector3.Distance(transform.position, i.transform.position) > near)
+						if(Vector3.Distance(transform.position, i.transform.position) < near)
 						{
 							near = Vector3.Distance(transform.position, i.transform.position);
 							nearTarget = i;

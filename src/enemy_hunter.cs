@@ -58,7 +58,7 @@ public class enemy_hunter : MonoBehaviour {
 			if(rand_sound == 0) { PlayClipAt(poing01, transform.position, 1.0f, 0.8f, 100f, 1.0f);}
 			if(rand_sound == 1) { PlayClipAt(poing02, transform.position, 1.0f, 0.8f, 100f, 1.0f);}
 		}
-		if (hurt_count == 3) {
+		if (hurt_count == 3 && state != "die") {
 			state = "die";
 			if (kickable != null) { Destroy(kickable.gameObject); }
 			Destroy(gameObject, 0.5f);
@@ -121,7 +121,7 @@ public class enemy_hunter : MonoBehaviour {
 		
 		aSource.Play(); // start the sound
 
-		Destroy(tempGO, clip.length); // destroy object after clip length (in seconds)
+		Destroy(tempGO, clip.length / pitch); // destroy object after clip length at this pitch (in seconds)
 		return aSource; // return the AudioSource reference
 	}
 

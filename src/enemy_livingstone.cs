@@ -285,7 +285,7 @@ public class enemy_livingstone : MonoBehaviour {
 		
 		aSource.Play(); // start the sound
 
-		Destroy(tempGO, clip.length); // destroy object after clip length (in seconds)
+		Destroy(tempGO, clip.length / pitch); // destroy object after clip length at this pitch (in seconds)
 		return aSource; // return the AudioSource reference
 	}
 }

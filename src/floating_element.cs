@@ -14,8 +14,9 @@ public class floating_element : MonoBehaviour
 
 	void Start () 
 	{
-		// Always taken from y, even when height_axis is "z".
+		// Taken from the axis the platform bobs on.
 		initPos = transform.localPosition.y;
+		if(height_axis == "z") {initPos = transform.localPosition.z;}
 		// A random phase of 0 to 3 s keeps several platforms from bobbing in step.
 		random_value = Random.value * 3;
 	}

@@ -37,13 +37,14 @@ public class lilypond_col_floor : MonoBehaviour
 	{
 		if(obj.transform.tag == "Player" && !has_collided)
 		{
+			has_collided = true;
 			// lilypond_falling picks this flag up in its own Update and starts its drop.
 			lilypond_main.GetComponent<lilypond_falling>().col_floor = true; // fake falling
 
 			foreach (Material mat in materials)
 			{
-				// Each material fades from its current emission to emit_color over 0.5 s. Every
-				// new trigger entry starts another set of coroutines.
+				// Each material fades from its current emission to emit_color over 0.5 s, once until
+				// reset_color.
 				StartCoroutine(fade_color(mat,mat.GetColor("_EmissionColor"),emit_color,0.5f));
 			}
 		}
@@ -66,10 +67,12 @@ public class lilypond_col_floor : MonoBehaviour
 			elapsed_time += Time.deltaTime;
 			yield return null;
 		}		
+		mat.SetColor("_EmissionColor", col2);
 	}
 
 	public void reset_color()
 	{
+		has_collided = false;
 		// add materials
 		materials = new List<Material>
 		{

@@ -9,6 +9,7 @@ using UnityEngine;
 public class lums : MonoBehaviour {
 
     private bool follow_rayman;
+    private bool taken;
     private Transform rayman;
     public List<float> score1;
 
@@ -87,8 +88,10 @@ public class lums : MonoBehaviour {
     /// before it advances. Red lums use the red clip and every other lum uses lums_sound.
     /// </summary>
     void OnTriggerStay(Collider other){
-        // if rayman touches the lum, or red lum
-        if (other.tag == "Player"){
+        // if rayman touches the lum, or red lum. Destroy takes effect at the end of the frame, so
+        // a lum already taken in this frame's earlier physics steps is not taken again.
+        if (other.tag == "Player" && !taken){
+            taken = true;
             if (!gameObject.name.Contains("red")){
                 PlayClipAt(lums_sound, transform.position);
             }

@@ -13,15 +13,17 @@ public class platform_motion : MonoBehaviour {
 
 	void Start () {
 
-        // GetComponentsInChildren includes this transform itself. The loop tries to keep only
-        // children whose names contain "Cube".
+        // GetComponentsInChildren includes this transform itself. The loop keeps only children
+        // whose names contain "Cube".
         platforms_children = new List<Transform>(gameObject.GetComponentsInChildren<Transform>());
         for (int i = 0; i < platforms_children.Count; i ++){
             if (platforms_children[i].transform.name == transform.name){
                 platforms_children.RemoveAt(i);
+                i--;
             }
-            if (!platforms_children[i].transform.name.Contains("Cube")){
+            else if (!platforms_children[i].transform.name.Contains("Cube")){
                 platforms_children.RemoveAt(i);
+                i--;
             }
         }
         // Type 1 resets every child to this rotation each frame, so the surfaces stay level while

@@ -197,7 +197,7 @@ public class plum : MonoBehaviour {
         }
 
         if (on_water == true){
-            if (_rayman.on_plum == false){
+            if (_rayman.on_plum == false || _rayman.plum_transform != transform){
                 if (state != "sinking"){
                     // This counts only while nobody stands on the plum, and FixedUpdate resets it
                     // to 0 while the player is on it. After 4 s unattended, the plum sinks and
@@ -232,7 +232,7 @@ public class plum : MonoBehaviour {
             if (grounded){
 
                 // if the player isn't on the plum
-                if (_rayman.on_plum == false){
+                if (_rayman.on_plum == false || _rayman.plum_transform != transform){
                     // set the force applied to the plum, allowing it to jump
                     vertical_force = 2.0f;
                 } else {
@@ -265,7 +265,7 @@ public class plum : MonoBehaviour {
                     }
                 }
 
-                if (_rayman.on_plum == true){
+                if (_rayman.on_plum == true && _rayman.plum_transform == transform){
                     sink_timer = 0f;
                 }
             }

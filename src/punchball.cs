@@ -14,6 +14,7 @@ public class punchball : MonoBehaviour {
     private GameObject punchExplode;
     public AudioClip sound_collide;
     private float timer;
+    private bool destroyed;
     public Vector3 dir;
 
     // Use this for initialization
@@ -51,7 +52,11 @@ public class punchball : MonoBehaviour {
     }
 
     void destroyPunchball(){
-        
+        // Destroy takes effect at the end of the frame, so a second hit or the timeout before it
+        // ends here.
+        if (destroyed) return;
+        destroyed = true;
+
         // Volume 0.6 and spatial blend 0.3 keep the sound mostly 2D. It fades linearly to silence
         // at 100 units.
         PlayClipAt(sound_collide, transform.position, 0.6f, 0.3f, 100f);

@@ -1868,6 +1868,7 @@ public class start_menu : MonoBehaviour {
 		set_fullscreen(0);
 		
 		// aa update apres le setting du quality level
+		QualitySettings.SetQualityLevel(gm_shadResol_values_pos);
 		gm_aa_values = new List<int>() { 0, 2, 4, 8 };
 		// The loop ends only once an entry equals the current antiAliasing value, so that value
 		// must be 0, 2, 4 or 8.
@@ -1899,7 +1900,6 @@ public class start_menu : MonoBehaviour {
 		gm_shadClip_values_pos = 2;
 		
 		gm_shadResol_values = new List<string> { "Low", "Medium", "High", "Very High" };	// very high aussi dispo mais pas sur pc en moyenne
-		QualitySettings.SetQualityLevel(gm_shadResol_values_pos);
 		
 		gm_vsync_values = new List<string> { "Disable", "Enable", "Enable every 2" };
 		// vSyncCount must be 0, 1 or 2, or this loop never ends.

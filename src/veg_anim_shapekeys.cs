@@ -54,8 +54,7 @@ public class veg_anim_shapekeys : MonoBehaviour
         {
             if (smr.sharedMesh == null)
                 print(smr.transform.name);
-
-            if (!smr.sharedMesh.name.Contains("LOD"))
+            else if (!smr.sharedMesh.name.Contains("LOD"))
             {
                 if (wind_shapes_total == 2)
                 {

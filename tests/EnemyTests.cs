@@ -110,6 +110,20 @@ public class EnemyTests : Play
 	}
 
 	[Fact]
+	public void APatrollerThatLosesThePlayerReturnsToItsNearestWaypoint()
+	{
+		Level();
+		enemy_antitoon at = One<enemy_antitoon>(a => a.patrol_mode == 1 && a.transform.position.x > 100);
+		Put(140, 60);	// in view beyond the last waypoint: it follows the player there
+		Wait(2f);
+		Assert.True(at.target == Find("rayman").transform && at.transform.position.z > 46, "the patroller at " + at.transform.position);
+		Put(100, 100);
+		Wait(0.3f);
+		GameObject nearest = at.waypoints.OrderBy(w => Vector3.Distance(w.transform.position, at.transform.position)).First();
+		Assert.Same(nearest.transform, at.target);
+	}
+
+	[Fact]
 	public void GuardWaitsThenChasesAndBitesThePlayerWithinRange()
 	{
 		Level();

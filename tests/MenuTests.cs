@@ -139,7 +139,7 @@ public class MenuTests : Play
 		Assert.Equal(0, QualitySettings.vSyncCount);
 		Click(G + "gm_left_btns/aa");
 		Click(G + "gm_left_btns/aa");
-		Assert.Equal("8", Text(G + "gm_aa_value"));
+		Assert.Equal("4", Text(G + "gm_aa_value"));
 		Click(G + "gm_left_btns/water");
 		Assert.Equal("low", Text(G + "gm_water_value"));
 		GameObject water = Go("env/start_menu/water");
@@ -150,12 +150,12 @@ public class MenuTests : Play
 		Assert.Equal(1024, Screen.width);
 		Click(G + "back");
 		Assert.Equal(1280, Screen.width);
-		Assert.Contains("<antialiasing>3</antialiasing>", File.ReadAllText(Save("save_pref.xml")));
+		Assert.Contains("<antialiasing>2</antialiasing>", File.ReadAllText(Save("save_pref.xml")));
 
 		Start();
 		Wait(7f);
 		Assert.Equal(1280, Screen.width);
-		Assert.Equal(8, QualitySettings.antiAliasing);
+		Assert.Equal(4, QualitySettings.antiAliasing);
 		Assert.Equal(0, QualitySettings.vSyncCount);
 		Assert.Equal(LightShadows.Hard, Go("lights/light_sun_shadow").GetComponent<Light>().shadows);
 		water = Go("env/start_menu/water");

@@ -220,7 +220,7 @@ public class RaymanTests : Play
 		deck.AddComponent<BoxCollider>().size = new Vector3(4, 1, 4);
 		ray.transform.position = deck.transform.position + Vector3.up;
 		Wait(0.5f);
-		Assert.Equal(deck.transform, ray.activePlatform);
+		Assert.Same(deck.transform, ray.activePlatform);
 		float x = Pos.x;
 		for (int i = 0; i < 60; i++) { deck.transform.position += new Vector3(0.1f, 0, 0); Engine.Frame(Program.FrameTime); }
 		Assert.InRange(Pos.x - x, 5.5f, 6.5f);
@@ -230,7 +230,7 @@ public class RaymanTests : Play
 		ray.transform.position = plum.transform.position + new Vector3(0, 2.2f, 0);
 		Wait(0.5f);
 		Assert.True(ray.on_plum);
-		Assert.Equal(plum.transform, ray.plum_transform);
+		Assert.Same(plum.transform, ray.plum_transform);
 	}
 
 	[Fact]

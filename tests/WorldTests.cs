@@ -211,6 +211,12 @@ public class WorldTests : Play
 		Assert.True((cube.position - from).magnitude > 3);
 		Assert.Equal(5f, (cube.position - T("platform_motion_01").position).magnitude, 2);
 		Assert.Equal(Quaternion.identity, cube.rotation);
+
+		Transform wheel = Object.Instantiate(Find("platform_motion_01")).transform;	// one whose other parts follow its cubes
+		foreach (string part in new[] { "bolt_1", "bolt_2", "bolt_3" }) new GameObject(part).transform.SetParent(wheel, false);
+		Wait(2);
+		foreach (Transform part in wheel)
+			Assert.True(part.name.Contains("Cube") == (Quaternion.Angle(Quaternion.identity, part.rotation) < 1), part.name + " at " + part.rotation.eulerAngles);
 	}
 
 	[Fact]
