@@ -29,29 +29,22 @@ public class DisclaimerTests : Play
 		Assert.True(Screen.fullScreen);
 	}
 
-	static Resolution Mode(int w, int h) { return new Resolution { width = w, height = h, refreshRate = 60 }; }
-
 	[Fact]
 	public void AFirstLaunchPicks1024x768OrTheFirstModeOfADisplayWithoutIt()
 	{
-		Resolution[] desktop = Screen.modes;
-		try
-		{
-			Screen.modes = new[] { Mode(800, 600), Mode(1024, 600), Mode(1024, 768), Mode(1366, 768) };
-			Start();
-			Assert.Equal(768, Screen.height);
-			Wait(7f);	// the menu stores its first options
-			Assert.Equal(768, Screen.height);
-			Assert.Contains("<resolution>2</resolution>", File.ReadAllText(Save("save_pref.xml")));
+		Screen.modes = new[] { Mode(800, 600), Mode(1024, 600), Mode(1024, 768), Mode(1366, 768) };
+		Start();
+		Assert.Equal(768, Screen.height);
+		Wait(7f);	// the menu stores its first options
+		Assert.Equal(768, Screen.height);
+		Assert.Contains("<resolution>2</resolution>", File.ReadAllText(Save("save_pref.xml")));
 
-			File.Delete(Save("save_pref.xml"));
-			Screen.modes = new[] { Mode(800, 600), Mode(1280, 720) };
-			Start();
-			Wait(7f);
-			Assert.True(Logged("loaded scene/menu"));
-			Assert.Equal(800, Screen.width);
-		}
-		finally { Screen.modes = desktop; }
+		File.Delete(Save("save_pref.xml"));
+		Screen.modes = new[] { Mode(800, 600), Mode(1280, 720) };
+		Start();
+		Wait(7f);
+		Assert.True(Logged("loaded scene/menu"));
+		Assert.Equal(800, Screen.width);
 	}
 
 	[Fact]

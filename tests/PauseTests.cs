@@ -110,20 +110,15 @@ public class PauseTests : Play
 	[Fact]
 	public void ALevelRunBeforeAnyOptionsAreSavedStoresItsOwnAndOpensItsGraphicsMenu()
 	{
-		Resolution[] desktop = Screen.modes;
-		try
-		{
-			Screen.modes = new[] { new Resolution { width = 800, height = 600 }, new Resolution { width = 1280, height = 720 } };	// no 1024x768
-			Start();
-			Load("map_01");
-			Wait(2.5f);
-			Assert.True(File.Exists(Save("save_pref.xml")));
-			Pause();
-			Sub("pm_graphics");
-			Assert.Equal("Disabled", Text(Gfx + "gm_filters_value"));
-			Assert.Empty(Engine.errors);
-		}
-		finally { Screen.modes = desktop; }
+		Screen.modes = new[] { Mode(800, 600), Mode(1280, 720) };	// no 1024x768
+		Start();
+		Load("map_01");
+		Wait(2.5f);
+		Assert.True(File.Exists(Save("save_pref.xml")));
+		Pause();
+		Sub("pm_graphics");
+		Assert.Equal("Disabled", Text(Gfx + "gm_filters_value"));
+		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]

@@ -10,10 +10,13 @@ using Xunit;
 public abstract class Play : IDisposable
 {
 	protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	/// <summary>The stand-in display's modes, put back after a test that gives it others.</summary>
+	readonly Resolution[] display = Screen.modes;
 
 	protected Play() { Engine.output = null; }
 	public void Dispose()
 	{
+		Screen.modes = display;
 		foreach (string f in Directory.GetFiles(Path.GetDirectoryName(data), Path.GetFileName(data) + "*")) File.Delete(f);
 		if (Directory.Exists(data)) Directory.Delete(data, true);
 	}
@@ -23,6 +26,7 @@ public abstract class Play : IDisposable
 	protected void Start() { UnityEngine.Random.InitState(1); Program.Start(data); }
 	protected void Wait(float s) { Program.Wait(s); }
 	protected void Run(params string[] lines) { foreach (string l in lines) Program.Run(l); }
+	protected static Resolution Mode(int w, int h) { return new Resolution { width = w, height = h, refreshRate = 60 }; }
 	protected static GameObject Find(string name) { return Engine.SceneObjects().FirstOrDefault(g => g.name == name); }
 	protected static bool Logged(string text) { return Engine.log.Any(l => l.Contains(text)); }
 	/// <summary>Loads a scene straight away, as if an earlier scene had asked for it.</summary>
