@@ -1,5 +1,5 @@
 /// <summary>
-/// Vertical is the default, as the zero value of this enum.
+/// Mix is the default, as the zero value of this enum.
 /// </summary>
 public enum GradientBlend
 {

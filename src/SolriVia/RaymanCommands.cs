@@ -13,7 +13,7 @@ namespace SolriVia
 		public void santa_cap()
 		{
 			GameObject.Find("santa_hat").GetComponent<SkinnedMeshRenderer> ().enabled = ! GameObject.Find("santa_hat").GetComponent<SkinnedMeshRenderer> ().enabled;
-			// Reads the hat's state after line 15 has flipped it, so the halo always ends up
+			// Reads the hat's state after the line above has flipped it, so the halo always ends up
 			// matching the hat.
 			GameObject.Find("santa_hat_halo").GetComponent<MeshRenderer> ().enabled = GameObject.Find ("santa_hat").GetComponent<SkinnedMeshRenderer> ().enabled;
 			GameObject.Find("rayman").SendMessage("set_santa_hat");
