@@ -263,8 +263,6 @@ public class camera : MonoBehaviour
 	//Method that controls the orbiting of the camera
 	void orbit(float h_axis, float v_axis, float orbit_axis, float tilt_axis)
 	{
-		bool flag = true; //To account for .Equals
-		
 		// Any move or orbit input cancels anti-shake. Tilt input does not.
 		if (!((h_axis == 0) && (v_axis == 0) && (orbit_axis == 0))) {antiShake = false;} //When any orbiting input occurs
 		
@@ -272,12 +270,12 @@ public class camera : MonoBehaviour
 		{
 			// Moves 40 units/s at full deflection, scaled by sensitivity. invertX flips the
 			// direction.
-			transform.position = transform.position + (((float)invertX * transform.right) * orbit_axis * Time.deltaTime * 40f * (float)sensitivity);
+			transform.position = transform.position + ((invertX * transform.right) * orbit_axis * Time.deltaTime * 40f * sensitivity);
 		}
 		
 		if(tilt_axis != 0f && camMode == 2) //Tilt up or down facing Rayman when in mode 2
 		{
-			tilt_axis *= (float)invertY;
+			tilt_axis *= invertY;
 			
 			float tilt = transform.localEulerAngles.x; // x value is the current tilt angle
 			
@@ -287,7 +285,7 @@ public class camera : MonoBehaviour
 			// Downward input is accepted only while the angle is above -40, and upward input only
 			// while it is below 70.
 			if(tilt > -40f && tilt_axis < 0f || tilt < 70f && tilt_axis > 0f)
-			{transform.position = transform.position + (transform.up * tilt_axis * Time.deltaTime * 40f * (float)sensitivity);}
+			{transform.position = transform.position + (transform.up * tilt_axis * Time.deltaTime * 40f * sensitivity);}
 		}
 		
 		if(camMode == 0 || camMode == 1)
@@ -297,7 +295,7 @@ public class camera : MonoBehaviour
 			// no orbit input.
 			if(hitDistance < 8f) //Anti shake values
 			{
-				if(orbit_axis != 0f) {transform.position = transform.position + (transform.right * 10f * (orbit_axis * (float)invertX));}
+				if(orbit_axis != 0f) {transform.position = transform.position + (transform.right * 10f * (orbit_axis * invertX));}
 				if(orbit_axis == 0f) {transform.position = transform.position + (transform.right * 10f);}
 			}
 		}
@@ -308,7 +306,7 @@ public class camera : MonoBehaviour
 			{			
 				// Player input or active anti-shake cancels alignment and restarts the idle
 				// countdown, unless always_track is set.
-				if (((h_axis != 0) || (v_axis != 0) || (orbit_axis != 0)) || antiShake.Equals(flag))
+				if (((h_axis != 0) || (v_axis != 0) || (orbit_axis != 0)) || antiShake)
 				{
 					if(!always_track) {cam_timer = 0.0f; align = 0;}
 				}else{
@@ -319,7 +317,7 @@ public class camera : MonoBehaviour
 			
 			if(target != "rayman")
 			{
-				if(orbit_axis != 0f || antiShake.Equals(flag))
+				if(orbit_axis != 0f || antiShake)
 				{
 					if(!always_track) {cam_timer = 0.0f; align = 0;}
 				}else{

@@ -41,15 +41,15 @@ public class enemy_hunter : MonoBehaviour {
 		kickable = transform.FindChild("hunter_kickable").transform;
 		// Replaces any inspector value with the Resources asset.
 		hunter_fx_shot = Resources.Load("hunter_fx_shot", typeof(GameObject)) as GameObject; 
-		hand_l = (transform.FindChild("hunter_offset/hunter_rig/traj.x/spine01.x/spine02.x/look_at_rayman.x/hand.l")).gameObject;
-		lookat_rayman = (transform.FindChild("hunter_offset/hunter_rig/traj.x/spine01.x/spine02.x/look_at_rayman.x")).gameObject;
+		hand_l = transform.FindChild("hunter_offset/hunter_rig/traj.x/spine01.x/spine02.x/look_at_rayman.x/hand.l").gameObject;
+		lookat_rayman = transform.FindChild("hunter_offset/hunter_rig/traj.x/spine01.x/spine02.x/look_at_rayman.x").gameObject;
 		state = "idle";
 		anim = GetComponent<Animator>();
 	}
 	
 	void OnTriggerEnter(Collider obj) {
 		// A punch only counts once hurt_duration (1.2 s) has passed since the last one.
-		if ((obj.transform).tag == "punchball" && hurt_timer > hurt_duration) {
+		if (obj.transform.tag == "punchball" && hurt_timer > hurt_duration) {
 			hurt_count++;
 			state = "hurt";
 			hurt_timer = 0;
@@ -143,11 +143,10 @@ public class enemy_hunter : MonoBehaviour {
 		bullet_spawner.position = gun.transform.position+gun.transform.up*4.0f;
 		bullet_spawner.LookAt(raym_center.position);
 		Instantiate(bullet, bullet_spawner.position, bullet_spawner.rotation);
-		GameObject tempObject;
-		tempObject = Instantiate(hunter_fx_shot, bullet_spawner.position, bullet_spawner.rotation) as GameObject;
+		GameObject tempObject = Instantiate(hunter_fx_shot, bullet_spawner.position, bullet_spawner.rotation) as GameObject;
 		tempObject.transform.localEulerAngles = new Vector3(0, tempObject.transform.localEulerAngles.y, tempObject.transform.localEulerAngles.z);
-		Destroy((tempObject.transform).gameObject, 3.0f);
-		Destroy((tempObject.transform.FindChild("fire_offset")).gameObject, 0.5f);
+		Destroy(tempObject, 3.0f);
+		Destroy(tempObject.transform.FindChild("fire_offset").gameObject, 0.5f);
 		// After this reset the next states() call finds the timer below loading_time and drops
 		// back to shoot_idle, so there is one shot per load.
 		shoot_timer = 0f;

@@ -33,7 +33,7 @@ public class enemy_hunter_bullet : MonoBehaviour {
 	void OnTriggerEnter(Collider other) {
 		// A destroyed Unity object tests false, so once the mesh is gone further contacts are
 		// ignored.
-		if ((other.transform).tag != "camTrigger" && other.transform.tag != "noCollision" && (bool)bullet_mesh) {
+		if (other.transform.tag != "camTrigger" && other.transform.tag != "noCollision" && bullet_mesh) {
 				explode();
 		}
 	}
@@ -76,7 +76,7 @@ public class enemy_hunter_bullet : MonoBehaviour {
 		if ( alive ) {
 			PlayClipAt(impact_sound, transform.position, 0.75f, 1.0f, 80f);
 			Destroy(bullet_mesh.gameObject);
-			ParticleSystem.EmissionModule ps_emission = ((ps).emission);
+			ParticleSystem.EmissionModule ps_emission = ps.emission;
 			// Stops new particles but lets live ones finish before the object is removed 3 s
 			// later.
 			ps_emission.enabled = false;
@@ -84,8 +84,7 @@ public class enemy_hunter_bullet : MonoBehaviour {
 			Destroy(rb);
 			Destroy(box_collider);
 			
-			GameObject partInstance;
-			partInstance = Instantiate(bullet_explode_smoke, transform.position, transform.rotation) as GameObject;
+			GameObject partInstance = Instantiate(bullet_explode_smoke, transform.position, transform.rotation) as GameObject;
 			Destroy(partInstance, 1.5f);
 			Instantiate(billboard_explode, transform.position, Quaternion.Euler(Vector3.zero));
 			Destroy(gameObject, 3.0f);

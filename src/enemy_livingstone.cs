@@ -60,7 +60,7 @@ public class enemy_livingstone : MonoBehaviour {
 	void OnTriggerEnter(Collider obj) {
 
 		// Only the first body contact counts as a hit, guarded by 0.1 s.
-		if ((obj.transform).tag == "Player" && hurt_counter == 0) {
+		if (obj.transform.tag == "Player" && hurt_counter == 0) {
 			if (state != "die" && hurt_timer > 0.1f) {
 				hurt_counter++;
 				hurt_timer = 0f;
@@ -71,7 +71,7 @@ public class enemy_livingstone : MonoBehaviour {
 			}
 		}
 		
-		if ((obj.transform).tag == "punchball" || (obj.transform).tag == "die_fall") {
+		if (obj.transform.tag == "punchball" || obj.transform.tag == "die_fall") {
 			if (state != "die" && hurt_timer > 0.4f) {
 				hurt_counter++;
 				hurt_timer = 0f;
@@ -92,7 +92,7 @@ public class enemy_livingstone : MonoBehaviour {
 			}
 		}
 
-		if ((obj.transform).tag == "die_fall" || hurt_counter >= 2) {
+		if (obj.transform.tag == "die_fall" || hurt_counter >= 2) {
 			if (state != "die") {
 				state = "die";
 				PlayClipAt(fall, transform.position, 1.0f, 0.8f, 100f, Random.Range(0.8f, 1.4f));

@@ -12,13 +12,13 @@ public class enemy_livingstone_grounded : MonoBehaviour {
 	}
 
 	void OnTriggerEnter(Collider obj) {
-		if ((obj.transform).tag.Contains("floor")) {
+		if (obj.transform.tag.Contains("floor")) {
 			livingstone_script.grounded = true;
 		}
 	}
 
 	void OnTriggerExit(Collider obj) {
-		if ((obj.transform).tag.Contains("floor")) {
+		if (obj.transform.tag.Contains("floor")) {
 			livingstone_script.grounded = false;
 		}
 	}

@@ -49,7 +49,7 @@ public class enemy_piranha : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter(Collider obj) {
-		if ((obj.transform).tag == "punchball") {
+		if (obj.transform.tag == "punchball") {
 			state = "die";
 		}
 
@@ -85,7 +85,7 @@ public class enemy_piranha : MonoBehaviour {
 
 			if (state == "jump") {
 				if (mode == 0 && lookpos_2d.magnitude < 1) {
-					transform.position = new Vector3(target.position.x, target.position.y, target.position.z);
+					transform.position = target.position;
 					wait_timer = 0f;
 					state = "wait";
 					if (waypoints_pos < waypoints.Count-1) { waypoints_pos++; target = waypoints[waypoints_pos].transform; }
@@ -95,7 +95,7 @@ public class enemy_piranha : MonoBehaviour {
 					// Uses strict < so the step right after a reset, level with the target, does
 					// not count as landing.
 					if (transform.position.y < target.position.y) {
-						transform.position = new Vector3(target.position.x, target.position.y, target.position.z);
+						transform.position = target.position;
 						wait_timer = 0f;
 						state = "wait";
 						vertical_force = jump_height;

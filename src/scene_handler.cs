@@ -994,7 +994,7 @@ public class scene_handler : MonoBehaviour {
 			}
 			
 			shadClip_text.text = gm_shadClip_values[gm_shadClip_values_pos].ToString ();
-			QualitySettings.shadowDistance = (float)gm_shadClip_values[gm_shadClip_values_pos];
+			QualitySettings.shadowDistance = gm_shadClip_values[gm_shadClip_values_pos];
 		} else {
 			shadClip_text.text = "None";
 		}
@@ -1472,16 +1472,16 @@ public class scene_handler : MonoBehaviour {
 		actions_list.Clear ();
 		keys_list.Clear ();
 
-		for (int i=0; i < (cInput.length); i++) {
+		for (int i=0; i < cInput.length; i++) {
 			actions_list.Add (cInput.GetText (i));
 		}
 		
-		for (int i=0; i < (cInput.length); i++) {
+		for (int i=0; i < cInput.length; i++) {
 			// Slot 1 is read here, the same first-binding slot that the input menu texts use.
 			keys_list.Add (cInput.GetText (i,1));
 		}
 		
-		for (int i=0; i < (cInput.length); i++) {
+		for (int i=0; i < cInput.length; i++) {
 			if (keys_list[i] == "Mouse0") {keys_list[i] = "MButton left";}
 			if (keys_list[i] == "Mouse1") {keys_list[i] = "MButton right";}
 			if (keys_list[i] == "Mouse2") {keys_list[i] = "MButton middle";}
@@ -2198,7 +2198,7 @@ public class scene_handler : MonoBehaviour {
 		foreach (Transform cp_lm_loader in lums_loaders_checkpoint) {
 			if (cp_lm_loader.gameObject.GetInstanceID () !=  GameObject.Find ("lums_loaders_checkpoint").gameObject.GetInstanceID () ) {
 				GameObject lum_checkpoint_clone = (GameObject)GameObject.Instantiate (lums_checkpoint, cp_lm_loader.position, cp_lm_loader.rotation);
-				lum_checkpoint_clone.name = lum_checkpoint_clone.name + cp_lm_loader.gameObject.name.Substring(base.gameObject.name.Length + 7);
+				lum_checkpoint_clone.name = lum_checkpoint_clone.name + cp_lm_loader.gameObject.name.Substring(gameObject.name.Length + 7);
 				lum_checkpoint_clone.transform.SetParent(cp_lm_loader);
 			}
 		}
@@ -2310,7 +2310,7 @@ public class scene_handler : MonoBehaviour {
 		gm_shadClip_values.Add(750);
 		gm_shadClip_values.Add(1000);
 		// Positions map to shadow distances of 100, 250, 500, 750 and 1000.
-		QualitySettings.shadowDistance = (float)gm_shadClip_values[gm_shadClip_values_pos];
+		QualitySettings.shadowDistance = gm_shadClip_values[gm_shadClip_values_pos];
 
 		gm_vsync_values = new List<string>();
 		gm_vsync_values.Add ("Disable");

@@ -334,7 +334,7 @@ public class start_menu : MonoBehaviour {
 		screen_fader = GameObject.Find("screen_fader").GetComponent<Image> ();
 		eventsystem = GameObject.Find("EventSystem").GetComponent<EventSystem>();
 		cam = GameObject.Find("camera").transform;
-		water = GameObject.Find("env").transform.Find("start_menu" + "/" + "water").gameObject;
+		water = GameObject.Find("env").transform.Find("start_menu/water").gameObject;
 		set_water(0);
 		pause_menu = GameObject.Find("pause_menu");
 		levels_menu = GameObject.Find("levels_menu");
@@ -2186,7 +2186,7 @@ public class start_menu : MonoBehaviour {
 		// per second. The loop does not run if the light is already at 0.
 		for (float i = light.intensity; i>0f; i-=Time.unscaledDeltaTime*1f) {
 
-			rays.sunShaftIntensity = (fac)*i;
+			rays.sunShaftIntensity = fac*i;
 			light.intensity = i;
 			yield return null;
 		}

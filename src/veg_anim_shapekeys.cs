@@ -83,7 +83,7 @@ public class veg_anim_shapekeys : MonoBehaviour
                         // The crush key sits right after the wind keys, so its index equals
                         // wind_shapes_total. Its weight is a sine scaled by hit_shapes_weight,
                         // which reaches 1 after 0.2 s.
-                        smr.SetBlendShapeWeight(wind_shapes_total, (hit_shapes_weight) * ((100f + (Mathf.Sin(Time.time * 2f * randVal * (speed + 1f)) * 100f)) / 2f)); //crush
+                        smr.SetBlendShapeWeight(wind_shapes_total, hit_shapes_weight * ((100f + (Mathf.Sin(Time.time * 2f * randVal * (speed + 1f)) * 100f)) / 2f)); //crush
 
                         // Crushing ends half a second after entering; the fade-back branch below
                         // then runs.
@@ -100,7 +100,7 @@ public class veg_anim_shapekeys : MonoBehaviour
                     // to spring back.
                     hit_shapes_weight -= Time.deltaTime * 1f;
                     hit_shapes_weight = Mathf.Clamp(hit_shapes_weight, 0f, 1f);
-                    smr.SetBlendShapeWeight(wind_shapes_total, (hit_shapes_weight) * ((100f + (Mathf.Sin(Time.time * 2f * randVal * (speed + 1f)) * 100f)) / 2f)); //crush
+                    smr.SetBlendShapeWeight(wind_shapes_total, hit_shapes_weight * ((100f + (Mathf.Sin(Time.time * 2f * randVal * (speed + 1f)) * 100f)) / 2f)); //crush
                 }
 
 
