@@ -161,8 +161,8 @@ public class camera : MonoBehaviour
 		// Angles are measured only in the horizontal plane, so pitch does not affect
 		// auto-alignment.
 		look_dir.y = 0f;
-		Vector3 to_rayman_dir = player.forward;
-		to_rayman_dir.y = 0f;
+		Vector3 rayman_forward = player.forward;
+		rayman_forward.y = 0f;
 		// Aims from a point auto_look units behind the player. With auto_look 30, the camera looks
 		// along a line from 30 units behind the player through to the target.
 		Vector3 to_target_dir = target_obj.position - (player.position - (player.forward * auto_look));
@@ -177,13 +177,13 @@ public class camera : MonoBehaviour
 			{
 				if(!_rayman.on_plum)
 				{
-					vAngle = Vector3.Angle(look_dir, to_rayman_dir);
-					cross = Vector3.Cross(look_dir, to_rayman_dir);
+					vAngle = Vector3.Angle(look_dir, rayman_forward);
+					cross = Vector3.Cross(look_dir, rayman_forward);
 				}else
 				{
 					// On a plum the camera lines up with the opposite of the player's facing.
-					vAngle = Vector3.Angle(look_dir, -to_rayman_dir);
-					cross = Vector3.Cross(look_dir, -to_rayman_dir);
+					vAngle = Vector3.Angle(look_dir, -rayman_forward);
+					cross = Vector3.Cross(look_dir, -rayman_forward);
 				}
 			}else{
 				vAngle = Vector3.Angle(look_dir, to_target_dir);
@@ -195,12 +195,12 @@ public class camera : MonoBehaviour
 		{
 			if(!_rayman.on_plum)
 			{
-				vAngle = Vector3.Angle(look_dir, to_rayman_dir);
-				cross = Vector3.Cross(look_dir, to_rayman_dir);
+				vAngle = Vector3.Angle(look_dir, rayman_forward);
+				cross = Vector3.Cross(look_dir, rayman_forward);
 			}else
 			{
-				vAngle = Vector3.Angle(look_dir, -to_rayman_dir);
-				cross = Vector3.Cross(look_dir, -to_rayman_dir);
+				vAngle = Vector3.Angle(look_dir, -rayman_forward);
+				cross = Vector3.Cross(look_dir, -rayman_forward);
 			}
 		}
 		

@@ -38,7 +38,7 @@ public class enemy_livingstone : MonoBehaviour {
 	public bool go_back;
 	public LayerMask rayfloor_layer_mask;
 	private Vector3 lookpos;
-	private bool mumbling = true;
+	private bool can_mumble = true;
 
 	public AudioClip poing01;
 	public AudioClip poing02;
@@ -118,10 +118,10 @@ public class enemy_livingstone : MonoBehaviour {
 		if (tick_timer > 0.2f) {
 			tick_timer = 0f;
 			rayman_dist = Vector3.Distance(transform.position, rayman.position);
-			Vector2 vPos1 = new Vector2(transform.position.x, transform.position.z);
+			Vector2 at_2d_pos = new Vector2(transform.position.x, transform.position.z);
 			// target must be assigned before the first frame.
-			Vector2 vPos2 = new Vector2(target.position.x, target.position.z);
-			target_dist_2d = Vector2.Distance(vPos1, vPos2);
+			Vector2 target_2d_pos = new Vector2(target.position.x, target.position.z);
+			target_dist_2d = Vector2.Distance(at_2d_pos, target_2d_pos);
 		}
 
 		if (rayman_dist < 250) {
@@ -144,11 +144,11 @@ public class enemy_livingstone : MonoBehaviour {
 				}
 
 			} else {
-				if (mumbling) {
+				if (can_mumble) {
 					// The flag stops Invoke calls from stacking. play_mumbling re-arms it only if
 					// the walker is still walking.
 					Invoke("play_mumbling", Random.Range(3.0f, 7.0f));
-					mumbling = false;
+					can_mumble = false;
 				}
 
 
@@ -258,7 +258,7 @@ public class enemy_livingstone : MonoBehaviour {
 			} else {
 				AudioExtension.PlayClipAt(mumble_02, transform.position, 1.0f, 0.9f, 75f, 1.0f);
 			}
-			mumbling = true;
+			can_mumble = true;
 		}
 	}
 

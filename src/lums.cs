@@ -26,7 +26,7 @@ public class lums : MonoBehaviour {
     private float _si = 1.88f;
     private float _do_up = 2f;
 
-    void aS(float note){
+    void add_note(float note){
         score1.Add (note);
     }
 
@@ -35,31 +35,31 @@ public class lums : MonoBehaviour {
         // _scene_handler.ting_music, which lives outside this script, so the tune carries on from
         // one lum to the next.
         score1 = new List<float>();
-        aS(_do);
-        aS(_re);
-        aS(_mi);
-        aS(_fa);
-        aS(_sol);
-        aS(_la);
-        aS(_si);
-        aS(_do_up);
-        aS(_si);
-        aS(_la);
-        aS(_sol);
-        aS(_fa);
-        aS(_mi);
-        aS(_re);
-        aS(_do);
-        aS(_do);
-        aS(_mi);
-        aS(_do);
-        aS(_mi);
-        aS(_sol);
-        aS(_la);
-        aS(_si);
-        aS(_do_up);
-        aS(_la);
-        aS(_sol);
+        add_note(_do);
+        add_note(_re);
+        add_note(_mi);
+        add_note(_fa);
+        add_note(_sol);
+        add_note(_la);
+        add_note(_si);
+        add_note(_do_up);
+        add_note(_si);
+        add_note(_la);
+        add_note(_sol);
+        add_note(_fa);
+        add_note(_mi);
+        add_note(_re);
+        add_note(_do);
+        add_note(_do);
+        add_note(_mi);
+        add_note(_do);
+        add_note(_mi);
+        add_note(_sol);
+        add_note(_la);
+        add_note(_si);
+        add_note(_do_up);
+        add_note(_la);
+        add_note(_sol);
 
         _scene_handler = GameObject.Find("scene_handler").GetComponent<scene_handler>();
         lums_explode_part = Resources.Load("lums_explode_part", typeof(GameObject)) as GameObject;

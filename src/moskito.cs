@@ -10,7 +10,7 @@ public class moskito : MonoBehaviour {
 
     public Transform raym_center;
     public Transform moskito_area;
-    private Vector3 raymanDir;
+    private Vector3 from_raym_dir;
     public float dist_to_raym;
     public float dist_to_init;
     public float dist_to_area;
@@ -73,7 +73,7 @@ public class moskito : MonoBehaviour {
         // while talking to rayman
         if (dist_to_area < 160f && is_talking_to_raym){
             // rotate to face rayman
-            rotDir = Quaternion.LookRotation(- raymanDir);
+            rotDir = Quaternion.LookRotation(- from_raym_dir);
             // Talking happens only while the player is within 160 units of moskito_area. Forward
             // speed is (dist_to_raym - 10) * 3, and since that distance is clamped to 0..20, the
             // speed ranges from -30 to 30. The helper holds at 10 units, backs off when closer,
@@ -105,13 +105,13 @@ public class moskito : MonoBehaviour {
 
         while (true){
             // This points from the player to the helper, which is why the facing code negates it.
-            raymanDir = transform.position - raym_center.position;
-            dist_to_raym = Mathf.Clamp(raymanDir.magnitude, 0f, 20f);
+            from_raym_dir = transform.position - raym_center.position;
+            dist_to_raym = Mathf.Clamp(from_raym_dir.magnitude, 0f, 20f);
             dist_to_area = (raym_center.position - moskito_area.position).magnitude;
             dist_to_init = (transform.position - moskito_area.position).magnitude;
             // Clamping y happens after the magnitudes are computed, so it limits only the facing
             // pitch, not the distances.
-            raymanDir.y = Mathf.Clamp(raymanDir.y, -6f, 2f);
+            from_raym_dir.y = Mathf.Clamp(from_raym_dir.y, -6f, 2f);
             yield return new WaitForSeconds(0.2f);
         }
     }

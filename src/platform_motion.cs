@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class platform_motion : MonoBehaviour {
     
-    private Vector3 v3 = Vector3.zero;
+    private Vector3 euler_angles = Vector3.zero;
     public int type;
     public float speed = 20;
     public float spin_speed = 10;
@@ -29,7 +29,7 @@ public class platform_motion : MonoBehaviour {
         // Type 1 resets every child to this rotation each frame, so the surfaces stay level while
         // the parent swings.
         init_rot = platforms_children[0].rotation;
-        transform.eulerAngles = v3;
+        transform.eulerAngles = euler_angles;
 	}
 	
 	void Update () {
@@ -41,21 +41,21 @@ public class platform_motion : MonoBehaviour {
 
             // add spin to surface
             if (platform_spin == true){
-                foreach (Transform platform_children in platforms_children){
-                    platform_children.eulerAngles = new Vector3(platform_children.eulerAngles.x, platform_children.eulerAngles.y + spin_speed * Time.deltaTime, platform_children.eulerAngles.z);
+                foreach (Transform platform_child in platforms_children){
+                    platform_child.eulerAngles = new Vector3(platform_child.eulerAngles.x, platform_child.eulerAngles.y + spin_speed * Time.deltaTime, platform_child.eulerAngles.z);
                 }
             }
         }
 
         // rotation around child
         if (type == 1){
-            // The angle accumulates in v3 instead of reading eulerAngles back, because Unity can
+            // The angle accumulates in euler_angles instead of reading eulerAngles back, because Unity can
             // return an equivalent but differently signed angle.
-            v3.x = v3.x + speed * Time.deltaTime;
-            transform.localEulerAngles = v3;
+            euler_angles.x = euler_angles.x + speed * Time.deltaTime;
+            transform.localEulerAngles = euler_angles;
 
-            foreach (Transform platform_children in platforms_children){
-                platform_children.rotation = init_rot;
+            foreach (Transform platform_child in platforms_children){
+                platform_child.rotation = init_rot;
             }
         }
 	}

@@ -177,19 +177,19 @@ public class plum : MonoBehaviour {
         }
 
         // check for water level
-        RaycastHit ray = new RaycastHit();
+        RaycastHit hit = new RaycastHit();
         // The check runs only until water is found. The 2.5-unit downward ray must hit a
         // die_fall-tagged collider on the water mask; the plum then rests 1.5 above the hit with
         // its height frozen.
-        if (on_water == false && Physics.Raycast(transform.position, -Vector3.up, out ray, 2.5f, ray_water_layer_mask)) {
-            if (ray.transform.CompareTag("die_fall")){
+        if (on_water == false && Physics.Raycast(transform.position, -Vector3.up, out hit, 2.5f, ray_water_layer_mask)) {
+            if (hit.transform.CompareTag("die_fall")){
                 on_water = true;
 
                 //freeze the plum's height and rotation
                 rb.constraints = RigidbodyConstraints.FreezePositionY | RigidbodyConstraints.FreezeRotation;
 
                 // make the plum floatting on the water
-                transform.position = ray.point + new Vector3(0f, 1.5f, 0f);
+                transform.position = hit.point + new Vector3(0f, 1.5f, 0f);
 
                 // spawn a little splash effect
                 _splash_spawner.add_splash_sprite(transform.position - new Vector3(0f, -2f, 0f));
@@ -256,12 +256,12 @@ public class plum : MonoBehaviour {
                 vertical_force = 0f;
 
                 // set the plum to stay floatting on water
-                RaycastHit ray = new RaycastHit();
-                if (Physics.Raycast(transform.position, Vector3.up, out ray, 5.5f, ray_water_level_layer_mask)) {
-                    if (ray.transform.CompareTag("water_splash")){
+                RaycastHit hit = new RaycastHit();
+                if (Physics.Raycast(transform.position, Vector3.up, out hit, 5.5f, ray_water_level_layer_mask)) {
+                    if (hit.transform.CompareTag("water_splash")){
                         // This keeps the plum pinned 2 units below the water_splash surface found
                         // by the upward ray.
-                        transform.position = ray.point + new Vector3(0f, -2f, 0f);
+                        transform.position = hit.point + new Vector3(0f, -2f, 0f);
                     }
                 }
 

@@ -35,11 +35,11 @@ public class plum_spawner : MonoBehaviour {
             // reset the timer
             timer_growing = 0.1f;
             // spawn the plum
-            var plums = Instantiate(plum, transform.position + new Vector3(0f, -4f, 0f), transform.rotation) as GameObject;
+            var new_plum = Instantiate(plum, transform.position + new Vector3(0f, -4f, 0f), transform.rotation) as GameObject;
             // add a reference of the plum spawner to the plum
-            plums.GetComponent<plum>().plum_spawner = gameObject;
+            new_plum.GetComponent<plum>().plum_spawner = gameObject;
             // make the plum child of the plum spawner
-            plums.transform.SetParent(gameObject.transform, true);
+            new_plum.transform.SetParent(gameObject.transform, true);
             // let the spawner know that he has a plum
             has_plum = true;
 

@@ -661,12 +661,12 @@ public class scene_handler : MonoBehaviour {
 		cageTimer = 0;
 		menu_state = "medal";
 
-		GameObject fx_star = (GameObject)Instantiate (cageMedal_head, new Vector3 (0, 0, 0), Quaternion.Euler (0, 0, 0));
+		GameObject medal_head = (GameObject)Instantiate (cageMedal_head, new Vector3 (0, 0, 0), Quaternion.Euler (0, 0, 0));
 		// The head goes into the slot for the number of cages already freed (0 to 5), and the
 		// counter is raised only afterwards.
-		fx_star.transform.SetParent(cageMedal_Head_pos[cages_counter].transform, false);
-		fx_star.transform.localScale = new Vector3(10, 10, 10);
-		fx_star.GetComponent<Animator>().Play("cageMedal_head_reveal", 0);
+		medal_head.transform.SetParent(cageMedal_Head_pos[cages_counter].transform, false);
+		medal_head.transform.localScale = new Vector3(10, 10, 10);
+		medal_head.GetComponent<Animator>().Play("cageMedal_head_reveal", 0);
 
 		cages_counter += 1;
 		update_cage_counter ();
@@ -1220,7 +1220,7 @@ public class scene_handler : MonoBehaviour {
 		SceneManager.LoadScene ("scene/menu");
 	}
 	
-	IEnumerator menu_scale_up(GameObject menu, float time) {
+	IEnumerator menu_scale_up(GameObject menu, float speed) {
 		// While is_popping is true, the pause key, resume and displayPauseMenu are all ignored.
 		is_popping = true;
 		float i = 0.1f;
@@ -1228,7 +1228,7 @@ public class scene_handler : MonoBehaviour {
 		while (i <= 1f) {
 			menu.transform.localScale = new Vector3(i, i, i);
 			yield return null;
-			i += time * Time.unscaledDeltaTime;
+			i += speed * Time.unscaledDeltaTime;
 		}
 		menu.transform.localScale = new Vector3(1f, 1f, 1f);
 		if (menu == input_menu) {
@@ -1247,7 +1247,7 @@ public class scene_handler : MonoBehaviour {
 		yield return null;
 	}
 	
-	IEnumerator menu_scale_down(GameObject menu, float time, GameObject nextMenu) {
+	IEnumerator menu_scale_down(GameObject menu, float speed, GameObject nextMenu) {
 		// Sounds are muted on the menu being closed and on the incoming one until it has finished
 		// growing.
 		Button[] pm_buttons = menu.GetComponentsInChildren<Button> ();
@@ -1262,7 +1262,7 @@ public class scene_handler : MonoBehaviour {
 		while (i > 0) {
 			menu.transform.localScale = new Vector3(i, i, i);
 			yield return null;
-			i -= time*Time.unscaledDeltaTime;
+			i -= speed*Time.unscaledDeltaTime;
 		}
 		menu.SetActive(false);
 		is_popping = false;

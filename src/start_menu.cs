@@ -1297,10 +1297,10 @@ public class start_menu : MonoBehaviour {
 	
 
 	/********* menu_scale_up ********/
-	private IEnumerator menu_scale_up(GameObject menu, float time){
-		// With time 7 the scale goes from 0.1 to 1 in about (1 - 0.1) / 7, roughly 0.13 s.
+	private IEnumerator menu_scale_up(GameObject menu, float speed){
+		// With speed 7 the scale goes from 0.1 to 1 in about (1 - 0.1) / 7, roughly 0.13 s.
 		// Unscaled time keeps it moving even when timeScale is 0.
-		for (float i = 0.1f; i <= 1f; i += time*Time.unscaledDeltaTime) {
+		for (float i = 0.1f; i <= 1f; i += speed*Time.unscaledDeltaTime) {
 			menu.transform.localScale = new Vector3(i,i,i);
 			yield return null;
 		}
@@ -1324,7 +1324,7 @@ public class start_menu : MonoBehaviour {
 
 
 	/********* menu_scale_down ********/
-	private IEnumerator menu_scale_down(GameObject menu, float time, GameObject nextMenu){
+	private IEnumerator menu_scale_down(GameObject menu, float speed, GameObject nextMenu){
 		
 		Button[] pm_buttons = menu.GetComponentsInChildren<Button> ();
 		foreach (Button b in pm_buttons) {
@@ -1332,9 +1332,9 @@ public class start_menu : MonoBehaviour {
 				b.GetComponent<button_sound>().enabled = false;
 			}
 		}
-		// With time 7 the scale-down lasts about 1/7 s. The swap to nextMenu happens only after it
+		// With speed 7 the scale-down lasts about 1/7 s. The swap to nextMenu happens only after it
 		// finishes.
-		for (float i = 1f; i> 0.0f; i -= time*Time.unscaledDeltaTime) {
+		for (float i = 1f; i> 0.0f; i -= speed*Time.unscaledDeltaTime) {
 			menu.transform.localScale = new Vector3(i,i,i);
 			yield return null;
 
