@@ -1408,7 +1408,6 @@ public class start_menu : MonoBehaviour {
 
 		Cursor.lockState = CursorLockMode.None;
 		menu_state = "levels";
-		levels_menu.SetActive(true);
 		eventsystem.SetSelectedGameObject(GameObject.Find("lm_dream_forest"), new PointerEventData(EventSystem.current) );
 		Cursor.visible = true;
 		// The new menu starts at scale 0 and only grows once the previous menu has shrunk.
