@@ -66,22 +66,4 @@ public class CageTests : Play
 		Assert.NotNull(Find("pinkHead_01").GetComponentInChildren<cageMedal_head>());
 		Assert.Null(Find("pinkHead_02").GetComponentInChildren<cageMedal_head>());
 	}
-
-	[Fact]
-	public void TheEndCageBringsTheEndSignWhichEndsTheLevel()
-	{
-		Level();
-		Assert.Null(GameObject.FindGameObjectWithTag("end_sign"));
-		electoon[] toons = Find("cage_loader_end").GetComponentsInChildren<electoon>();
-		Punch("cage_loader_end");
-		GameObject sign = GameObject.FindGameObjectWithTag("end_sign");
-		Assert.NotNull(sign);
-		Assert.Null(sign.transform.parent);
-		Assert.All(toons, t => Assert.True(t.enable_end_sign));
-		Wait(3.5f);
-		Run("console teleport 5"); // the end sign
-		Wait(0.5f);
-		Assert.True(Find("rayman").GetComponent<rayman>().stop_rayman);
-		Assert.False(sign.GetComponent<BoxCollider>().enabled);
-	}
 }

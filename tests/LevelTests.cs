@@ -113,13 +113,18 @@ public class LevelTests : Play
 		Load("map_01");
 		Assert.Null(GameObject.FindGameObjectWithTag("end_sign"));
 		Wait(2.5f);
+		electoon[] toons = Find("cage_loader_end").GetComponentsInChildren<electoon>();
 		Player.position = new Vector3(0, 0, 96);	// facing the end cage
 		Run("press Space");
 		Wait(3.5f);	// the medal reveal holds the game for 3 s
-		Assert.NotNull(GameObject.FindGameObjectWithTag("end_sign"));
+		GameObject sign = GameObject.FindGameObjectWithTag("end_sign");
+		Assert.NotNull(sign);
+		Assert.Null(sign.transform.parent);
+		Assert.All(toons, t => Assert.True(t.enable_end_sign));
 		Run("console teleport 5");
 		Wait(0.5f);
 		Assert.True(Player.GetComponent<rayman>().stop_rayman);
+		Assert.False(sign.GetComponent<BoxCollider>().enabled);
 		Assert.Contains("<level01>1 not_full</level01>", File.ReadAllText(Save("save_progress.xml")));
 		Wait(1.5f);
 		Assert.False(Find("go_message").activeSelf);	// no high score with lums left

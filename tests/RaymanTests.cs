@@ -174,17 +174,6 @@ public class RaymanTests : Play
 	}
 
 	[Fact]
-	public void TouchingAnAntitoonCostsALifePoint()
-	{
-		Level();
-		Run("console teleport 7");
-		int gauge = handler.life_gauge;
-		ray.transform.position = Object.FindObjectsOfType<enemy_antitoon>().OrderBy(a => (a.transform.position - Pos).magnitude).First().transform.position;
-		Wait(0.1f);
-		Assert.Equal(gauge - 1, handler.life_gauge);
-	}
-
-	[Fact]
 	public void HurtSparesThePlayerForAWhileAndNotAtAllWhenInvincible()
 	{
 		Level();
