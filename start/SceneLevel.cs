@@ -466,9 +466,9 @@ public static partial class Scenes
 		plum p = plumGo.AddComponent<plum>();
 		p.ray_water_layer_mask = 1 << 4;
 		p.ray_water_level_layer_mask = 1 << 4;
-		GameObject plumSplash = Obj("plum_splash_spawner", plumGo.transform);
-		plumSplash.AddComponent<enemy_piranha_splash>().rayLayerMask = 1 << 4;
-		plumSplash.GetComponent<enemy_piranha_splash>().sound_splash = Clip("splash", 0.6f);
+		enemy_piranha_splash plumSplash = Obj("plum_splash_spawner", plumGo.transform).AddComponent<enemy_piranha_splash>();
+		plumSplash.rayLayerMask = 1 << 4;
+		plumSplash.sound_splash = Clip("splash", 0.6f);
 		GameObject plumFloor = Obj("plum_floor", plumGo.transform);
 		Box(plumFloor, new Vector3(0, -0.1f, 0), new Vector3(1.6f, 0.4f, 1.6f), true);
 		plumFloor.AddComponent<plum_grounded>();
